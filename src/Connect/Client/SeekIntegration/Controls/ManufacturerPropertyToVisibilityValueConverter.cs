@@ -1,0 +1,44 @@
+using System;
+using System.Windows;
+using System.Windows.Data;
+using Connect.Client.ProviderFramework;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
+using System.Windows.Resources;
+
+namespace Connect.Client.SeekIntegration.Controls
+{
+    public class ManufacturerPropertyToVisibilityValueConverter : IMultiValueConverter
+    {
+        #region IMultiValueConverter
+        public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            Visibility visibility = Visibility.Collapsed;
+            try
+            {
+                string manufacturer = (string)values[0];
+                double certificationThreshold = (double)values[1];
+
+
+                if (!string.IsNullOrEmpty(manufacturer) && certificationThreshold >= 75)
+                {
+                    visibility = Visibility.Visible;
+                }
+                else
+                {
+                    visibility = Visibility.Collapsed;
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            return visibility;
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,8 @@
+namespace Connect.Client.SeekIntegration.ViewModels
+{
+    public enum VirtualFileBreadcrumbDataType
+    {
+        None,
+        Seek
+    }
+}

@@ -1,0 +1,11 @@
+/*
+ * A plain pair of name and value strings with no validation.
+ */
+namespace elraRo.Client.SeekIntegration.SeekServiceProxy.Objects
+{
+    public class Property
+    {
+        public string Name { get; set; }
+        public string Value { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+/*
+ * Carries the error code, message and description reported by the service.
+ */
+namespace elraRo.Client.SeekIntegration.SeekServiceProxy.Objects
+{
+    class SeekAPIError
+    {
+        public string ErrorCode { get; set; }
+        public string Message { get; set; }
+        public string Description { get; set; }
+    }
+
+}

@@ -1,0 +1,14 @@
+/*
+ * A plain data holder for an entry's source: its identifier, catalog and title.
+ */
+namespace elraRo.Client.SeekIntegration.SeekServiceProxy.Objects
+{
+    public class Source
+    {
+        public string Id { get; set; }
+
+        public string Catalog { get; set; }
+
+        public string Title { get; set; }
+    }
+}
