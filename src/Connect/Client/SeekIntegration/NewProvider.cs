@@ -11,19 +11,13 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Connect.Client.ClientContract;
-using Connect.Client.ClientContract.Views;
 using Connect.Client.ClientContract.ViewModels;
-using Connect.Client.Contract;
-using Connect.Client.ClientFramework.Currency;
 using Connect.Client.ClientFramework.Currency.Interfaces;
 using Connect.Client.ClientFramework.Currency.Entities;
-using Connect.Client.ProviderFramework.ConvenienceLibrary;
 using Connect.Client.ProviderFramework.Currency.FrameworkInterfaces;
 using Connect.Client.ProviderFramework.Currency.Interfaces;
 using Connect.Client.SeekIntegration.Controls;
 using Connect.Client.SeekIntegration.Utils;
-using Connect.Client.ClientContract.ContentSource;
-using Connect.Client.ClientFramework;
 // Networks - Currency provider
 namespace Connect.Client.SeekIntegration
 {

@@ -2,7 +2,6 @@
  * Wraps a StatusControl built once, in the constructor, for the given client provider, and returns
  * that same instance as the status view's control.
  */
-using Connect.Client.ClientContract.Views;
 using Connect.Client.ClientContract;
 using Connect.Client.ProviderFramework.Currency.Interfaces;
 using Connect.Client.SeekIntegration.Controls;

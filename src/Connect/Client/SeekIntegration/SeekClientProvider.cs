@@ -16,30 +16,23 @@ using System.ComponentModel;
 using Connect.Client.ClientContract;
 using Connect.Client.SeekIntegration.ViewModels;
 using System.Windows.Threading;
-using Connect.Client.ClientContract.Utils;
 using System.Windows.Controls;
 using Connect.Client.SeekIntegration.Controls;
 using Connect.Client.ClientContract.ViewModels;
 using Connect.Client.SeekIntegration.Utils;
 using System.Windows.Media;
 using Connect.Client.ClientContract.Helpers;
-using Connect.Client.ClientContract.Views;
 using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
 using System.IO;
-using Connect.Client.Contract;
-using Connect.Client.ClientFramework.Currency;
-using Connect.Client.ClientFramework;
-using Connect.Client.ClientFramework.Currency.Extensions;
 using Connect.Client.ClientFramework.Currency.Consts;
 using Connect.Client.ClientFramework.Currency.Entities;
 using Connect.Client.ClientFramework.Currency.Interfaces;
 using Connect.Client.SeekIntegration.Configuration;
-using Connect.Client.ClientContract.ContentSource;
 using System.Security.Cryptography.X509Certificates;
 using Connect.Client.Utilities.Windows;
 using Connect.Client.ProviderFramework;
-using Connect.Client.ProviderFramework.ConvenienceLibrary;
 using Connect.Client.ProviderFramework.Currency.FrameworkInterfaces;
+using Property = Connect.Client.ClientFramework.Currency.Entities.Property;
 
 namespace Connect.Client.SeekIntegration
 {

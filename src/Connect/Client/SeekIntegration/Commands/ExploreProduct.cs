@@ -9,7 +9,6 @@ namespace Connect.Client.SeekIntegration.Commands
 {
     using CommandData;
     using ClientContract.ViewModels;
-    using ClientContract.Logging;
     using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
     using Connect.Client.SeekIntegration.Utils;
     using Connect.Client.SeekIntegration.ViewModels;

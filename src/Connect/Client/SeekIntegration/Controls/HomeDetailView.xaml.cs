@@ -53,12 +53,12 @@ namespace Connect.Client.SeekIntegration.Controls
                     ViewOptionsSetting defaultViewOptions = new ViewOptionsSetting()
                     {
                         ViewIconSize = 50.0,
-                        ViewIdentifier = ViewIdentifierEnum.List,
+                        ViewIdentifier = ViewIdentifierEnum.Details,
                         IsViewColumnHeadersOn = true,
                         IsViewTextLabelsOn = true
                     };
                     m_supportedViewOptions = new ViewSupportedViewOptions(true,
-                        new ViewIdentifierEnum[] { default(ViewIdentifierEnum), ViewIdentifierEnum.List},
+                        new ViewIdentifierEnum[] { default(ViewIdentifierEnum), ViewIdentifierEnum.Details},
                         null,
                         true,
                         false,
@@ -78,7 +78,7 @@ namespace Connect.Client.SeekIntegration.Controls
                 ListCollectionView view = (ListCollectionView)CollectionViewSource.GetDefaultView(MainDataGrid.ItemsSource);
                 view.CustomSort = new SeekHomeCustomGridSort(currentSortDirection, sortColumn);
             }
-            if (ViewManager.CurrentViewIdentifier == ViewIdentifierEnum.List && m_viewModel.SelectedEntry != null)
+            if (ViewManager.CurrentViewIdentifier == ViewIdentifierEnum.Details && m_viewModel.SelectedEntry != null)
             {
                 Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Loaded, new System.Windows.Threading.DispatcherOperationCallback(ScrollItemsIntoView), m_viewModel.SelectedEntry);
             }
@@ -141,7 +141,7 @@ namespace Connect.Client.SeekIntegration.Controls
                         if (entry == null)
                             return;
                         m_viewModel.DoBrowse(new BreadcrumbData(entry.Title, entry.Link, entry.Title,
-                                    new SeekBreadcrumb(entry, ViewManager.SeekViewType.Products)), queryChildren: true);
+                                    new SeekBreadcrumb(entry, ViewManager.SeekViewType.Products)), resetGlobalCfg: true);
                     }
                     finally
                     {
@@ -168,7 +168,7 @@ namespace Connect.Client.SeekIntegration.Controls
                     Entry entry = GetSelectedEntry(e.OriginalSource as DependencyObject);
                     if (entry == null)
                         return;
-                    m_viewModel.DoBrowse(new BreadcrumbData(entry.Title, entry.Link, entry.Title, new SeekBreadcrumb(entry, ViewManager.SeekViewType.Products)), queryChildren: true);
+                    m_viewModel.DoBrowse(new BreadcrumbData(entry.Title, entry.Link, entry.Title, new SeekBreadcrumb(entry, ViewManager.SeekViewType.Products)), resetGlobalCfg: true);
 
                 }
                 finally

@@ -69,7 +69,7 @@ namespace Connect.Client.SeekIntegration.Controls
       }
       // Only in list mode, and only when the view model remembers an entry, is that entry selected
       // again in the list box.
-      if (Connect.Client.SeekIntegration.Utils.ViewManager.CurrentViewIdentifier == Connect.Client.ClientContract.ViewIdentifierEnum.ViewList && null != this.m_viewModel.SelectedEntry)
+      if (Connect.Client.SeekIntegration.Utils.ViewManager.CurrentViewIdentifier == Connect.Client.ClientContract.ViewIdentifierEnum.Details && null != this.m_viewModel.SelectedEntry)
       {
         this.MainListBox.SelectedItem = this.m_viewModel.SelectedEntry;
         // Scrolls only when the assignment produced a selection.
@@ -249,7 +249,7 @@ namespace Connect.Client.SeekIntegration.Controls
           ViewOptionsSetting defaultViewOptionsSetting = new ViewOptionsSetting
                                                     {
                                                         ViewIconSize = 50, 
-                                                        ViewIdentifier = ViewIdentifierEnum.ViewThumbnails, 
+                                                        ViewIdentifier = ViewIdentifierEnum.Thumbnail, 
                                                         IsViewColumnHeadersOn = false, 
                                                         IsViewTextLabelsOn = true
                                                     };
@@ -257,8 +257,8 @@ namespace Connect.Client.SeekIntegration.Controls
           this.m_supportedViewOptions = new ViewSupportedViewOptions(true,
             new ViewIdentifierEnum[]
           {
-            ViewIdentifierEnum.ViewList,
-            ViewIdentifierEnum.ViewThumbnails
+            ViewIdentifierEnum.Details,
+            ViewIdentifierEnum.Thumbnail
           }, null, true, false, defaultViewOptionsSetting);
         }
         return this.m_supportedViewOptions;

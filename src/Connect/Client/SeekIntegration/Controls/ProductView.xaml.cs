@@ -5,7 +5,6 @@ using Connect.Client.SeekIntegration.ViewModels;
 using System.ComponentModel;
 using Connect.Client.ClientContract;
 using Connect.Client.ClientContract.Controls;
-using Connect.Client.ProviderFramework.UI;
 using Connect.Client.SeekIntegration.Configuration;
 using Connect.Client.SeekIntegration.Resources;
 using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;

@@ -63,7 +63,7 @@ namespace Connect.Client.SeekIntegration.Controls
                 view.CustomSort = new Utils.SeekProductsCustomGridSort(currentSortDirection, sortColumn);
             }
 
-            if (Connect.Client.ClientContract.ViewIdentifierEnum.DetailView == ViewManager.CurrentViewIdentifier && this.m_viewModel.SelectedEntry != null)
+            if (Connect.Client.ClientContract.ViewIdentifierEnum.Details == ViewManager.CurrentViewIdentifier && this.m_viewModel.SelectedEntry != null)
             {
                 this.Dispatcher.BeginInvoke(new System.Windows.Threading.DispatcherOperationCallback(this.ScrollItemsIntoView), System.Windows.Threading.DispatcherPriority.Loaded, new object[] { this.m_viewModel.SelectedEntry });
             }
@@ -297,11 +297,11 @@ namespace Connect.Client.SeekIntegration.Controls
                 {
                     ViewOptionsSetting defaultViewSetting = new ViewOptionsSetting();
                     defaultViewSetting.ViewIconSize = 50;
-                    defaultViewSetting.ViewIdentifier = ViewIdentifierEnum.DetailView;
+                    defaultViewSetting.ViewIdentifier = ViewIdentifierEnum.Details;
                     defaultViewSetting.IsViewColumnHeadersOn = true;
                     defaultViewSetting.IsViewTextLabelsOn = true;
 
-                    m_supportedViewOptions = new ViewSupportedViewOptions(true, new ViewIdentifierEnum[] { default(ViewIdentifierEnum), ViewIdentifierEnum.DetailView }, null, true, false, defaultViewSetting);
+                    m_supportedViewOptions = new ViewSupportedViewOptions(true, new ViewIdentifierEnum[] { default(ViewIdentifierEnum), ViewIdentifierEnum.Details }, null, true, false, defaultViewSetting);
                 }
                 return m_supportedViewOptions;
             }

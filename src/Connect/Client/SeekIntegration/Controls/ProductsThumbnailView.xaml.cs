@@ -10,7 +10,6 @@ using Connect.Client.ClientContract;
 using Connect.Client.ClientContract.Controls;
 using Connect.Client.ClientFramework.Currency.Interfaces;
 using Connect.Client.ProviderFramework;
-using Connect.Client.ProviderFramework.UI;
 using Connect.Client.SeekIntegration.Commands.CommandData;
 using Connect.Client.SeekIntegration.Utils;
 using Connect.Client.SeekIntegration.Configuration;
@@ -58,7 +57,7 @@ namespace Connect.Client.SeekIntegration.Controls
             ResetPageNavigatorVisibility();
             ResetPageNavigatorDisplayInfo();
 
-            if (ViewManager.CurrentViewIdentifier == ViewIdentifierEnum.ListView)
+            if (ViewManager.CurrentViewIdentifier == ViewIdentifierEnum.Details)
             {
                 if (m_viewModel.SelectedEntry != null)
                 {
@@ -353,7 +352,7 @@ namespace Connect.Client.SeekIntegration.Controls
                     ViewOptionsSetting defaultViewOptions = new ViewOptionsSetting
                     {
                         ViewIconSize = 50,
-                        ViewIdentifier = ViewIdentifierEnum.ThumbnailView,
+                        ViewIdentifier = ViewIdentifierEnum.Thumbnail,
                         IsViewColumnHeadersOn = false,
                         IsViewTextLabelsOn = true
                     };
@@ -362,8 +361,8 @@ namespace Connect.Client.SeekIntegration.Controls
                         new ViewSupportedViewOptions(true,
                                                     new ViewIdentifierEnum[]
                                                         {
-                                                            ViewIdentifierEnum.ListView,
-                                                            ViewIdentifierEnum.ThumbnailView
+                                                            ViewIdentifierEnum.Details,
+                                                            ViewIdentifierEnum.Thumbnail
                                                         },
                                                     null,
                                                     true,

@@ -8,7 +8,6 @@ using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
 using Connect.Client.SeekIntegration.Configuration;
 using System.Text;
 using Connect.Client.SeekIntegration.Utils;
-using Connect.Client.Currency;
 using System.Reflection;
 using Connect.Client.ProviderFramework;
 
@@ -594,7 +593,7 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy
             {
                 if (xmlReader.NodeType == XmlNodeType.Element)
                 {
-                    if (xmlReader.NamespaceURI == Namespaces.JALRANIX_PART_ATOM)
+                    if (xmlReader.NamespaceURI == Namespaces.ADSK_PART_ATOM)
                     {
                         if (xmlReader.Name == "A:property")
                         {
@@ -647,14 +646,14 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy
             {
                 if (xmlReader.NodeType == XmlNodeType.Element)
                 {
-                    if (xmlReader.NamespaceURI == Namespaces.JALRANIX_PART_ATOM)
+                    if (xmlReader.NamespaceURI == Namespaces.ADSK_PART_ATOM)
                     {
                         switch (xmlReader.Name)
                         {
 
                             case "A:manuf":
                                 {
-                                    if (xmlReader.ReadToDescendant("name", Namespaces.JALRANIX_PART_ATOM))
+                                    if (xmlReader.ReadToDescendant("name", Namespaces.ADSK_PART_ATOM))
                                     {
                                         string manuf = xmlReader.ReadString();
                                         if (!String.IsNullOrEmpty(manuf))
@@ -989,7 +988,7 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy
             while (xmlReader.Read())
             {
                 xmlReader.MoveToContent();
-                if (xmlReader.NamespaceURI == Namespaces.JALRANIX_PART_ATOM)
+                if (xmlReader.NamespaceURI == Namespaces.ADSK_PART_ATOM)
                 {
                     switch (xmlReader.Name)
                     {

@@ -7,7 +7,6 @@ using System.Windows.Documents;
 using System.Windows.Data;
 using System.IO;
 using Connect.Client.ProviderFramework;
-using Connect.Client.ProviderFramework.Currency;
 
 namespace Connect.Client.SeekIntegration.Utils
 {

@@ -6,20 +6,16 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Controls;
 using Connect.Client.ClientContract;
-using Connect.Client.ViewModels;
 using Connect.Client.Utilities;
-using Connect.Client.Common.ViewModels;
 using Connect.Client.SeekIntegration.Currency;
 using Connect.Client.SeekIntegration.Resources;
 using Connect.Client.SeekIntegration.Controls;
 using Connect.Client.SeekIntegration.ViewModels;
-using Connect.Client.Common.Controls.Admin;
 
 using System.Xml;
 using System.Xml.Serialization;
 using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
 using Connect.Client.SeekIntegration.Configuration;
-using Connect.Shared.ViewModels;
 using Connect.Client.ProviderFramework.Currency.FrameworkInterfaces;
 namespace Connect.Client.SeekIntegration.Utils
 {

@@ -43,7 +43,7 @@ namespace Connect.Client.SeekIntegration.Utils
             m_productsDetailView = new ProductsDetailView(viewModel);
             m_productsDetailView.DataContext = viewModel;
             m_hostControl = hostControl;
-            CurrentViewIdentifier = ViewIdentifierEnum.DetailView;
+            CurrentViewIdentifier = ViewIdentifierEnum.Details;
         }
 
         public static void DisposeViews()
@@ -68,16 +68,16 @@ namespace Connect.Client.SeekIntegration.Utils
             switch (type)
             {
                 case SeekViewType.Home:
-                    if (CurrentViewIdentifier == ViewIdentifierEnum.ThumbnailView)
+                    if (CurrentViewIdentifier == ViewIdentifierEnum.Thumbnail)
                         view = m_homeThumbnailViewControl;
-                    else if (CurrentViewIdentifier == ViewIdentifierEnum.DetailView)
+                    else if (CurrentViewIdentifier == ViewIdentifierEnum.Details)
                         view = m_homeDetailViewControl;
                     view.DataContext = viewModel;
                     break;
                 case SeekViewType.Products:
-                    if (CurrentViewIdentifier == ViewIdentifierEnum.ThumbnailView)
+                    if (CurrentViewIdentifier == ViewIdentifierEnum.Thumbnail)
                         view = m_productsThumbnailViewControl;
-                    else if (CurrentViewIdentifier == ViewIdentifierEnum.DetailView)
+                    else if (CurrentViewIdentifier == ViewIdentifierEnum.Details)
                         view = m_productsDetailView;
                     view.DataContext = viewModel;
                     break;

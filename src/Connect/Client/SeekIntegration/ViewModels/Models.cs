@@ -1,6 +1,6 @@
 using System;
 using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
-using Connect.Client.SeekIntegration.Utils.ViewManager;
+using static Connect.Client.SeekIntegration.Utils.ViewManager;
 
 namespace Connect.Client.SeekIntegration.ViewModels
 {

@@ -6,7 +6,6 @@ using Connect.Client.ClientContract;
 using Connect.Client.SeekIntegration.Currency;
 using Connect.Client.SeekIntegration.Resources;
 using Connect.Client.SeekIntegration.Utils;
-using Connect.Shared.ViewModels;
 
 namespace Connect.Client.SeekIntegration.ViewModels
 {

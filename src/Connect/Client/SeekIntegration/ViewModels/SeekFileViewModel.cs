@@ -63,10 +63,19 @@ namespace Connect.Client.SeekIntegration.ViewModels
         {
             get
             {
+                return ToMenuItems(Commands);
+            }
+        }
+
+        /// <summary>
+        /// The commands of each list as menu items, a separator between two lists.
+        /// </summary>
+        internal static ObservableCollection<object> ToMenuItems(List<List<IClientCommand>> commands)
+        {
                 ObservableCollection<object> menuItems = new ObservableCollection<object>();
                 bool first = true;
                 bool itemAdded = false;
-                foreach (List<IClientCommand> list in Commands)
+                foreach (List<IClientCommand> list in commands)
                 {
                     if (!first && itemAdded) // Don't need a separator before the first or after the last
                         menuItems.Add(new Separator());
@@ -79,7 +88,6 @@ namespace Connect.Client.SeekIntegration.ViewModels
                     first = false;
                 }
                 return menuItems;
-            }
         }
 
         #endregion Command Logic

@@ -8,7 +8,6 @@ using Connect.Client.ClientContract;
 using Connect.Client.ClientContract.Helpers;
 using Connect.Client.ClientContract.ViewModels;
 using Connect.Client.ClientFramework.Currency.Consts;
-using Connect.Client.ClientFramework.Currency.Enums;
 using Connect.Client.ClientFramework.Currency.Interfaces;
 using Connect.Client.ProviderFramework;
 using Connect.Client.ProviderFramework.Currency.FrameworkInterfaces;
@@ -244,8 +243,8 @@ namespace Connect.Client.SeekIntegration.ViewModels
                     entry.ViewIconSize = ViewIconSize;
                     entry.ViewTextLabels = ViewTextLabels;
                     entry.ViewTextLabelsMaxSize = ViewTextLabelsMaxSize;
-                    entry.Commands = this.Commands;
-                    entry.SeekHomeCommands = SeekHomeCommands;
+                    entry.Commands = SeekFileViewModel.ToMenuItems(this.Commands);
+                    entry.SeekHomeCommands = SeekFileViewModel.ToMenuItems(SeekHomeCommands);
                 }
 
                 ChangeProperty(EntriesPropertyName, ref m_entries, ref value);
@@ -302,7 +301,7 @@ namespace Connect.Client.SeekIntegration.ViewModels
 
                 switch (value)
                 {
-                    case ViewIdentifierEnum.Icons:
+                    case ViewIdentifierEnum.Thumbnail:
                     case ViewIdentifierEnum.Details:
                         ViewManager.SetCurrentView(ViewManager.GetCurrentViewType(), this);
                         FirePropertyChanged(CanDisableTextLabelsPropertyName);
@@ -313,7 +312,7 @@ namespace Connect.Client.SeekIntegration.ViewModels
 
         public bool CanDisableTextLabels
         {
-            get { return CurrentView == ViewIdentifierEnum.Icons && ViewIconSize != 16d; }
+            get { return CurrentView == ViewIdentifierEnum.Thumbnail && ViewIconSize != 16d; }
         }
 
         public double ViewIconSize

@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
-using Connect.Client.Utilities.AppHelper;
+using static Connect.Client.Utilities.AppHelper;
 
 namespace Connect.Client.SeekIntegration.Windows
 {

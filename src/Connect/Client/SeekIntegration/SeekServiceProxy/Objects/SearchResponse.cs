@@ -3,7 +3,7 @@
  */
 using System.Collections.Generic;
 
-namespace elraRo.Client.SeekIntegration.SeekServiceProxy.Objects
+namespace Connect.Client.SeekIntegration.SeekServiceProxy.Objects
 {
     public class SearchResponse
     {

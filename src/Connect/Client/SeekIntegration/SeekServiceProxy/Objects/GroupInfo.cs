@@ -3,9 +3,9 @@
  * predefined group names. New groups start expanded because the constructor sets IsExpended to
  * true.
  */
-using elraRo.Client.SeekIntegration.Resources;
+using Connect.Client.SeekIntegration.Resources;
 
-namespace elraRo.Client.SeekIntegration.SeekServiceProxy.Objects
+namespace Connect.Client.SeekIntegration.SeekServiceProxy.Objects
 {
     public class GroupInfo
     {

@@ -1,7 +1,7 @@
 /*
  * A plain pair of name and value strings with no validation.
  */
-namespace elraRo.Client.SeekIntegration.SeekServiceProxy.Objects
+namespace Connect.Client.SeekIntegration.SeekServiceProxy.Objects
 {
     public class Property
     {

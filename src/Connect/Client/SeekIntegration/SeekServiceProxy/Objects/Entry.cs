@@ -9,12 +9,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System.Windows.Media;
-using elraRo.Client.ClientContract;
-using elraRo.Client.ClientContract.Helpers;
-using elraRo.Client.ClientContract.Presentation;
-using elraRo.Client.SeekIntegration.Resources;
+using Connect.Client.ClientContract;
+using Connect.Client.ClientContract.Helpers;
+using Connect.Client.SeekIntegration.Resources;
 
-namespace elraRo.Client.SeekIntegration.SeekServiceProxy.Objects
+namespace Connect.Client.SeekIntegration.SeekServiceProxy.Objects
 {
     public class Entry : NotifyPropertyChangedAbstractBase
     {

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Resources;
 
-namespace elraRo.Client.SeekIntegration.Resources
+namespace Connect.Client.SeekIntegration.Resources
 {
     [GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [DebuggerNonUserCode]
@@ -25,7 +25,7 @@ namespace elraRo.Client.SeekIntegration.Resources
             {
                 if (object.ReferenceEquals(resourceMan, null))
                 {
-                    ResourceManager temp = new ResourceManager("elraRo.Client.SeekIntegration.Resources.Resources", typeof(Resources).Assembly);
+                    ResourceManager temp = new ResourceManager("Connect.Client.SeekIntegration.Resources.Resources", typeof(Resources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
@@ -198,5 +198,31 @@ namespace elraRo.Client.SeekIntegration.Resources
         public static string Website { get { return ResourceManager.GetString("Website", resourceCulture); } }
 
         public static string WrongProvider { get { return ResourceManager.GetString("WrongProvider", resourceCulture); } }
+
+        public static string CannotConvertProviderObjectErrorMessage { get { return ResourceManager.GetString("CannotConvertProviderObjectErrorMessage", resourceCulture); } }
+
+        public static string Connecting { get { return ResourceManager.GetString("Connecting", resourceCulture); } }
+
+        public static string ConnectionFailure { get { return ResourceManager.GetString("ConnectionFailure", resourceCulture); } }
+
+        public static string DownloadAllFilesCommandTitle { get { return ResourceManager.GetString("DownloadAllFilesCommandTitle", resourceCulture); } }
+
+        public static string DownloadFileCommandTitle { get { return ResourceManager.GetString("DownloadFileCommandTitle", resourceCulture); } }
+
+        public static string ErrorDetails { get { return ResourceManager.GetString("ErrorDetails", resourceCulture); } }
+
+        public static string FileDownloadLocationMessage { get { return ResourceManager.GetString("FileDownloadLocationMessage", resourceCulture); } }
+
+        public static string InternetNotAvalaible { get { return ResourceManager.GetString("InternetNotAvalaible", resourceCulture); } }
+
+        public static string NotAccessable { get { return ResourceManager.GetString("NotAccessable", resourceCulture); } }
+
+        public static string PathNotSet { get { return ResourceManager.GetString("PathNotSet", resourceCulture); } }
+
+        public static string ProviderTypeName { get { return ResourceManager.GetString("ProviderTypeName", resourceCulture); } }
+
+        public static string ResultCountStatusDisplay { get { return ResourceManager.GetString("ResultCountStatusDisplay", resourceCulture); } }
+
+        public static string ZeroErrors { get { return ResourceManager.GetString("ZeroErrors", resourceCulture); } }
     }
 }

@@ -1,7 +1,7 @@
 /*
  * A plain data holder for an entry's source: its identifier, catalog and title.
  */
-namespace elraRo.Client.SeekIntegration.SeekServiceProxy.Objects
+namespace Connect.Client.SeekIntegration.SeekServiceProxy.Objects
 {
     public class Source
     {

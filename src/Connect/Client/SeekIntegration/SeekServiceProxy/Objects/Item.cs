@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace elraRo.Client.SeekIntegration.SeekServiceProxy.Objects
+namespace Connect.Client.SeekIntegration.SeekServiceProxy.Objects
 {
     public class Item
     {

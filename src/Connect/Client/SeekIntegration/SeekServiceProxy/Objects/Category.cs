@@ -2,7 +2,7 @@
  * An immutable category tag for an entry. The four strings are set once through the constructor,
  * have only private setters, and none is checked for null.
  */
-namespace elraRo.Client.SeekIntegration.SeekServiceProxy.Objects
+namespace Connect.Client.SeekIntegration.SeekServiceProxy.Objects
 {
     public class Category
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace elraRo.Client.SeekIntegration.SeekServiceProxy.Objects
+namespace Connect.Client.SeekIntegration.SeekServiceProxy.Objects
 {
   public class Single
   {
