@@ -69,7 +69,7 @@ namespace Connect.Client.SeekIntegration.Controls
       }
       // Only in list mode, and only when the view model remembers an entry, is that entry selected
       // again in the list box.
-      if (Connect.Client.SeekIntegration.Utils.ViewManager.CurrentViewIdentifier == Connect.Client.ClientContract.ViewIdentifierEnum.Details && null != this.m_viewModel.SelectedEntry)
+      if (Connect.Client.SeekIntegration.Utils.ViewManager.CurrentViewIdentifier == Connect.Client.ClientContract.ViewIdentifierEnum.Thumbnail && null != this.m_viewModel.SelectedEntry)
       {
         this.MainListBox.SelectedItem = this.m_viewModel.SelectedEntry;
         // Scrolls only when the assignment produced a selection.

@@ -57,7 +57,7 @@ namespace Connect.Client.SeekIntegration.Controls
             ResetPageNavigatorVisibility();
             ResetPageNavigatorDisplayInfo();
 
-            if (ViewManager.CurrentViewIdentifier == ViewIdentifierEnum.Details)
+            if (ViewManager.CurrentViewIdentifier == ViewIdentifierEnum.Thumbnail)
             {
                 if (m_viewModel.SelectedEntry != null)
                 {

@@ -44,7 +44,7 @@ namespace Connect.Client.SeekIntegration.ViewModels
         public const string GroupByDescriptionPropertyName = "GroupByDescription"; 
         public const string CanDisableTextLabelsPropertyName = "CanDisableTextLabels";
         public const string ViewIconSizePropertyName = "ViewIconSize";
-        public const string ViewTextLabelsMaxSizePropertyName = "ViewTextLabelsSize";
+        public const string ViewTextLabelsMaxSizePropertyName = "ViewTextLabelsMaxSize";
         public const string ViewTextLabelsPropertyName = "ViewTextLabels";
         public const string ViewColumnHeadersPropertyName = "ViewColumnHeaders";
         public const string ViewColumnHeaderOrderPropertyName = "ViewColumnHeaderOrder";
@@ -536,6 +536,7 @@ namespace Connect.Client.SeekIntegration.ViewModels
         {
             this.Entries = entries;
             this.TotalHits = totalHits;
+            this.Hits = entries.Count;
             
             TotalPages = (int)TotalHits / SeekConfiguration.Instance.SearchPageSize;
             TotalPages = ((int)TotalHits % SeekConfiguration.Instance.SearchPageSize == 0) ? TotalPages : TotalPages + 1;
@@ -635,8 +636,10 @@ namespace Connect.Client.SeekIntegration.ViewModels
             this.LastSearchUrl = string.Empty;
 
             SeekBreadcrumb seekBreadcrumb = browseToLocation.Tag as SeekBreadcrumb;
-            ExecuteSeekQuery(SeekServiceProxy.SeekServiceProxy.ResolveApiUrl(seekBreadcrumb.Entry), seekBreadcrumb.Entry.Title, true, seekBreadcrumb.ViewType, false, browseToLocation, false);
-            this.LastBrowseUrl = seekBreadcrumb.Entry.Link;
+            string apiUrl = SeekServiceProxy.SeekServiceProxy.ResolveApiUrl(seekBreadcrumb.Entry);
+            ExecuteSeekQuery(apiUrl, seekBreadcrumb.Entry.Title, true, seekBreadcrumb.ViewType, false, browseToLocation, false);
+            // Later pages of a browsed list query what page 1 queried; a product keeps its web page.
+            this.LastBrowseUrl = seekBreadcrumb.ViewType == ViewManager.SeekViewType.Product ? seekBreadcrumb.Entry.Link : apiUrl;
         }
 
         public void DoPagedBrowse(string url, bool nextAction)

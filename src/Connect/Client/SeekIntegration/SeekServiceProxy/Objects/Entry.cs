@@ -81,7 +81,7 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy.Objects
         /// Listeners for this property receive the string held in this constant as the changed
         /// name.
         /// </summary>
-        public const string ViewTextLabelsMaxSizePropertyName = "ViewTextLabelsSize";
+        public const string ViewTextLabelsMaxSizePropertyName = "ViewTextLabelsMaxSize";
         private long m_viewTextLabelsMaxSize;
         public long ViewTextLabelsMaxSize
         {
