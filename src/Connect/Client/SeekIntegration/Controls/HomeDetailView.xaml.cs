@@ -34,7 +34,7 @@ namespace Connect.Client.SeekIntegration.Controls
             m_viewModel = viewModel;
             ViewManager.ViewTypeChanged += ViewTypeChangedEventHandler;
             viewModel.PropertyChanged += viewModel_PropertyChanged;
-            ViewOnSiteControl.ViewOnSiteUri = new Uri("http://seek.autodesk.com");
+            ViewOnSiteControl.ViewOnSiteUri = new Uri(Configuration.SeekConfiguration.Instance.RootUrl);
         }
 
         #region IClientView Members

@@ -50,7 +50,7 @@ namespace Connect.Client.SeekIntegration.Controls
       Connect.Client.SeekIntegration.Utils.ViewManager.ViewTypeChanged += new System.EventHandler(this.ViewTypeChangedEventHandler);
       // ViewOnSiteControl exists only after InitializeComponent has connected the markup, so this
       // line must come after it.
-      this.ViewOnSiteControl.ViewOnSiteUri = new System.Uri("http://seek.autodesk.com");
+      this.ViewOnSiteControl.ViewOnSiteUri = new System.Uri(Configuration.SeekConfiguration.Instance.RootUrl);
     }
     public void Dispose()
     {
