@@ -89,6 +89,9 @@ namespace Connect.Client.ClientContract
     /// <summary>The host's record of a search and navigation; the plug-in only passes it on.</summary>
     public class NavigateAndSearchContext { }
 
+    /// <summary>An object of a provider that the host downloads; the older provider only names it.</summary>
+    public class ProviderObject { }
+
     /// <summary>View model of the host's view options panel: icon sizes and the view switch.</summary>
     public class ViewOptionsViewModel : NotifyPropertyChangedAbstractBase
     {
@@ -125,6 +128,12 @@ namespace Connect.Client.ClientContract
             }
         }
     }
+}
+
+namespace Connect.Client.ClientContract.ViewModels
+{
+    /// <summary>View model of the host's filter panel; the older provider only names it.</summary>
+    public class FiltersViewModel { }
 }
 
 namespace Connect.Client.ClientContract.Helpers

@@ -289,6 +289,27 @@ namespace Connect.Client.Utilities
     {
         /// <summary>The host's last-chance handler: logs the error and shows its message.</summary>
         public static Action<Exception> GlobalExceptionHandler = Connect.Client.ProviderFramework.ContentExplorerSharedApplication.HandleException;
+
+        /// <summary>The host application's signature (the older callers' name for HostApplication.Signature).</summary>
+        public static string HostAppSignature
+        {
+            get { return Connect.Client.ProviderFramework.ContentExplorerSharedApplication.HostApplication.Signature; }
+        }
+
+        /// <summary>Whether the host offers the catalogue provider; this host does.</summary>
+        public static bool SupportsSeek()
+        {
+            return true;
+        }
+    }
+
+    /// <summary>The host's HTTP GET under the name the older callers import; hands on to the provider framework's.</summary>
+    public static class HttpRequestUtil
+    {
+        public static WebResponse Request(string url)
+        {
+            return Connect.Client.ProviderFramework.HttpRequestUtil.Request(url);
+        }
     }
 }
 

@@ -13,17 +13,17 @@ namespace elraRo.Client.SeekIntegration
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using elraRo.Client.ClientContract;
+    using Connect.Client.ClientContract;
     using System.Windows.Threading;
     using elraRo.Client.SeekIntegration.ViewModels;
     using System.Windows.Input;
-    using elraRo.Client.ClientContract.Helpers;
-    using elraRo.Client.SeekIntegration.Resources;
+    using Connect.Client.ClientContract.Helpers;
+    using Resources = Connect.Client.SeekIntegration.Resources;
     using System.Windows.Media;
     using System.ComponentModel;
     using System.Windows.Controls;
     using elraRo.Client.SeekIntegration.Controls;
-    using elraRo.Client.ClientContract.ViewModels;
+    using Connect.Client.ClientContract.ViewModels;
     using elraRo.Client.SeekIntegration.Utils;
 
     /// <summary>

@@ -39,7 +39,7 @@ namespace elraRo.Client.SeekIntegration
                 }
 
                 string configPath = AppDomain.CurrentDomain.BaseDirectory + ConfigFileName;
-                Configuration configuration = ConfigurationManager.OpenMappedExeConfiguration(
+                System.Configuration.Configuration configuration = ConfigurationManager.OpenMappedExeConfiguration(
                     new ExeConfigurationFileMap { ExeConfigFilename = configPath },
                     ConfigurationUserLevel.None);
                 return (SeekConfigurationSection)configuration.GetSection(SeekConfigurationSectionSectionName);

@@ -32,6 +32,12 @@ namespace Connect.Client.SeekIntegration.ViewModels
             Commands = ContentExplorerApp.CommandManager.GetCommands("connect.filesystem.file");
         }
 
+        public SeekFileViewModel(List<Link> links)
+        {
+            CurrentLinks = FileUtils.GetSupportedFiles(links);
+            Commands = new List<List<IClientCommand>>();
+        }
+
         #endregion Constructor
 
         #region Command Logic

@@ -5,7 +5,7 @@
  */
 using System;
 using System.Windows.Input;
-using elraRo.Client.ClientContract.ViewModels;
+using Connect.Client.ClientContract.ViewModels;
 using elraRo.Client.SeekIntegration.Controls;
 using elraRo.Client.SeekIntegration.Commands.CommandData;
 using elraRo.Client.SeekIntegration.Utils;

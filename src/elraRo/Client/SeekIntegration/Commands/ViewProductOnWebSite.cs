@@ -5,11 +5,10 @@
  using System;
 using System.Diagnostics;
 using System.Windows.Input;
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
 using elraRo.Client.SeekIntegration.Commands.CommandData;
 using System.Windows;
 using elraRo.Client.SeekIntegration.Utils;
-using Autodesk.Connectivity.WebServices;
 
 namespace elraRo.Client.SeekIntegration.Commands
 {

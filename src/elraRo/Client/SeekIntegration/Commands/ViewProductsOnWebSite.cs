@@ -11,8 +11,8 @@ using System.Windows;
 using elraRo.Client.SeekIntegration.SeekServiceProxy;
 using elraRo.Client.SeekIntegration.ViewModels;
 using elraRo.Client.SeekIntegration.Utils;
-using elraRo.Client.SeekIntegration.Configuration;
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.SeekIntegration.Configuration;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
 using System.Diagnostics;
 
 namespace elraRo.Client.SeekIntegration.Commands

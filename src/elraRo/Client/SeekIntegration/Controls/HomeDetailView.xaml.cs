@@ -16,26 +16,24 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Microsoft.Practices.Unity;
 using Connectivity.Request.VDrive.Command;
 
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
 using elraRo.Client.SeekIntegration.Utils;
 using elraRo.Client.SeekIntegration.Commands.CommandData;
-using elraRo.Client.SeekIntegration.Exceptions;
 using elraRo.Client.SeekIntegration.ViewModels;
-using CV = elraRo.Client.ClientContract.ViewModels;
-using elraRo.Client.ClientContract;
+using CV = Connect.Client.ClientContract.ViewModels;
+using Connect.Client.ClientContract;
 using Microsoft.Windows.Controls;
-using elraRo.Client.Utilities;
-using DataGridRow = Microsoft.Windows.Controls.DataGridRow;
-using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
-using DataGridColumn = Microsoft.Windows.Controls.DataGridColumn;
-using DataGridSortingEventArgs = Microsoft.Windows.Controls.DataGridSortingEventArgs;
+using Connect.Client.Utilities;
+using DataGridRow = System.Windows.Controls.DataGridRow;
+using DataGridCell = System.Windows.Controls.DataGridCell;
+using DataGridColumn = System.Windows.Controls.DataGridColumn;
+using DataGridSortingEventArgs = System.Windows.Controls.DataGridSortingEventArgs;
 
 namespace elraRo.Client.SeekIntegration.Controls
 {
-    public partial class HomeDetailView : UserControl, elraRo.Client.ClientContract.IClientView, IDisposable
+    public partial class HomeDetailView : UserControl, Connect.Client.ClientContract.IClientView, IDisposable
     {
         #region Fields
 

@@ -12,12 +12,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using elraRo.Client.ClientContract;
-using elraRo.Client.ClientContract.ViewModels;
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.ClientContract;
+using Connect.Client.ClientContract.ViewModels;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
 using elraRo.Client.SeekIntegration.Utils;
 using elraRo.Client.SeekIntegration.ViewModels;
-using elraRo.Client.Utilities;
+using Connect.Client.Utilities;
 
 namespace elraRo.Client.SeekIntegration.Controls
 {

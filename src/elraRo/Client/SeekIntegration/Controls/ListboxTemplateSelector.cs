@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
 
 namespace elraRo.Client.SeekIntegration.Controls
 {

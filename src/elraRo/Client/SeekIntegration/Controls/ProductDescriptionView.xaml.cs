@@ -6,7 +6,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
 
 
 namespace elraRo.Client.SeekIntegration.Controls
@@ -17,7 +17,7 @@ namespace elraRo.Client.SeekIntegration.Controls
         {
             InitializeComponent();
             // InitializeComponent must run first, since it creates NoDescriptionTextBlock.
-            NoDescriptionTextBlock.Text = elraRo.Client.SeekIntegration.Resources.Resources.NoDescription;
+            NoDescriptionTextBlock.Text = Connect.Client.SeekIntegration.Resources.Resources.NoDescription;
         }
 
         private void Hyperlink_Click(object sender, RoutedEventArgs e)
@@ -42,7 +42,7 @@ namespace elraRo.Client.SeekIntegration.Controls
             }
             catch (Exception ex)
             {
-                elraRo.Client.Utilities.AppHelper.GlobalExceptionHandler(ex);
+                Connect.Client.Utilities.AppHelper.GlobalExceptionHandler(ex);
             }
         }
     }

@@ -3,12 +3,13 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using elraRo.Client.SeekIntegration.ViewModels;
 using Connectivity.Request.VDrive.Command;
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
-using elraRo.Client.SeekIntegration.Resources;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.SeekIntegration.Resources;
 using System.Windows;
 using System.Windows.Input;
 using elraRo.Client.SeekIntegration.Utils;
-using elraRo.Client.Utilities;
+using Connect.Client.Utilities;
+using SeekFileViewModel = Connect.Client.SeekIntegration.ViewModels.SeekFileViewModel;
 
 namespace elraRo.Client.SeekIntegration.Controls {
     /// <summary>
@@ -17,7 +18,7 @@ namespace elraRo.Client.SeekIntegration.Controls {
     public partial class ProductFilesView : UserControl {
         public ProductFilesView() {
             InitializeComponent();
-            NoFilesTextBlock.Text = elraRo.Client.SeekIntegration.Resources.Resources.NoFiles;
+            NoFilesTextBlock.Text = Connect.Client.SeekIntegration.Resources.Resources.NoFiles;
         }
 
         void MainListBox_MouseDoubleClick(object sender, MouseButtonEventArgs e) {

@@ -14,7 +14,8 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using elraRo.Client.SeekIntegration.Utils;
 using elraRo.Client.SeekIntegration.ViewModels;
-using elraRo.Client.ClientContract;
+using Connect.Client.ClientContract;
+using SeekFileViewModel = Connect.Client.SeekIntegration.ViewModels.SeekFileViewModel;
 
 namespace elraRo.Client.SeekIntegration.Controls
 {
@@ -46,9 +47,9 @@ namespace elraRo.Client.SeekIntegration.Controls
             m_specView = new ProductSpecView();
             m_filesView = new ProductFilesView();
 
-            DescListBoxItem.Content = SeekIntegration.Resources.Resources.ProductDescriptionButtonText;
-            SpecListBoxItem.Content = SeekIntegration.Resources.Resources.ProductTypesSpecsButtonText;
-            FilesListBoxItem.Content = SeekIntegration.Resources.Resources.ProductFilesButtonText;
+            DescListBoxItem.Content = Connect.Client.SeekIntegration.Resources.Resources.ProductDescriptionButtonText;
+            SpecListBoxItem.Content = Connect.Client.SeekIntegration.Resources.Resources.ProductTypesSpecsButtonText;
+            FilesListBoxItem.Content = Connect.Client.SeekIntegration.Resources.Resources.ProductFilesButtonText;
 
             ViewHost.Child = m_descView;
 

@@ -5,23 +5,22 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using elraRo.Client.ClientContract;
+using Connect.Client.ClientContract;
 using elraRo.Client.SeekIntegration.ViewModels;
 using elraRo.Client.SeekIntegration.SeekServiceProxy;
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
-using elraRo.Client.SeekIntegration.Resources;
-using elraRo.Client.Utilities;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.SeekIntegration.Resources;
+using Connect.Client.Utilities;
 using elraRo.Client.SeekIntegration.Commands.CommandData;
-using elraRo.Client.SeekIntegration.Configuration;
-using elraRo.Client.Request.ContentService;
+using Connect.Client.SeekIntegration.Configuration;
 using Microsoft.Windows.Controls;
 using System.ComponentModel;
 using elraRo.Client.SeekIntegration.Utils;
 using Connectivity.Request.VDrive.Command;
-using DataGridRow = Microsoft.Windows.Controls.DataGridRow;
-using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
-using DataGridColumn = Microsoft.Windows.Controls.DataGridColumn;
-using DataGridSortingEventArgs = Microsoft.Windows.Controls.DataGridSortingEventArgs;
+using DataGridRow = System.Windows.Controls.DataGridRow;
+using DataGridCell = System.Windows.Controls.DataGridCell;
+using DataGridColumn = System.Windows.Controls.DataGridColumn;
+using DataGridSortingEventArgs = System.Windows.Controls.DataGridSortingEventArgs;
 
 namespace elraRo.Client.SeekIntegration.Controls
 {
@@ -82,7 +81,7 @@ namespace elraRo.Client.SeekIntegration.Controls
         private void ResetPageNavigatorDisplayInfo()
         {
             m_viewModel.PageNavigatorViewModel.CurrentPageDisplayInfo =
-                string.Format(elraRo.Client.SeekIntegration.Resources.Resources.PageNofM, m_viewModel.CurrentPage + 1, m_viewModel.TotalPages);
+                string.Format(Connect.Client.SeekIntegration.Resources.Resources.PageNofM, m_viewModel.CurrentPage + 1, m_viewModel.TotalPages);
         }
 
         private void ResetPageNavigatorVisibility()
@@ -114,7 +113,7 @@ namespace elraRo.Client.SeekIntegration.Controls
                         {
                             return;
                         }
-                        m_viewModel.DoBrowse(new ClientContract.ViewModels.BreadcrumbData(entry.Title, entry.Link,
+                        m_viewModel.DoBrowse(new Connect.Client.ClientContract.ViewModels.BreadcrumbData(entry.Title, entry.Link,
                             entry.Title, new SeekBreadcrumb(entry, ViewManager.SeekViewType.Product)), true);
                     }
                     finally
@@ -146,7 +145,7 @@ namespace elraRo.Client.SeekIntegration.Controls
                     {
                         return;
                     }
-                    m_viewModel.DoBrowse(new ClientContract.ViewModels.BreadcrumbData(entry.Title, entry.Link,
+                    m_viewModel.DoBrowse(new Connect.Client.ClientContract.ViewModels.BreadcrumbData(entry.Title, entry.Link,
                         entry.Title, new SeekBreadcrumb(entry, ViewManager.SeekViewType.Product)),true);
                 }
                 finally
@@ -396,7 +395,7 @@ namespace elraRo.Client.SeekIntegration.Controls
 
 
         //Track the last selected sorting column
-        private Microsoft.Windows.Controls.DataGridColumn sortColumn;
+        private System.Windows.Controls.DataGridColumn sortColumn;
 
         //Track the last global sorting direction
         private ListSortDirection currentSortDirection;

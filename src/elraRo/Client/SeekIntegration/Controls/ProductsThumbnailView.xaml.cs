@@ -5,14 +5,14 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.ComponentModel;
 
-using elraRo.Client.Utilities;
+using Connect.Client.Utilities;
 using elraRo.Client.SeekIntegration.Commands.CommandData;
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
 using elraRo.Client.SeekIntegration.Utils;
-using elraRo.Client.SeekIntegration.Configuration;
+using Connect.Client.SeekIntegration.Configuration;
 using elraRo.Client.SeekIntegration.ViewModels;
-using elraRo.Client.ClientContract;
-using elraRo.Client.ClientContract.ViewModels;
+using Connect.Client.ClientContract;
+using Connect.Client.ClientContract.ViewModels;
 
 namespace elraRo.Client.SeekIntegration.Controls
 {
@@ -243,7 +243,7 @@ namespace elraRo.Client.SeekIntegration.Controls
 
         void ResetPageNavigatorDisplayInfo()
         {
-            m_viewModel.PageNavigatorViewModel.CurrentPageDisplayInfo = String.Format(elraRo.Client.SeekIntegration.Resources.Resources.PageNofM, m_viewModel.CurrentPage + 1, m_viewModel.TotalPages);
+            m_viewModel.PageNavigatorViewModel.CurrentPageDisplayInfo = String.Format(Connect.Client.SeekIntegration.Resources.Resources.PageNofM, m_viewModel.CurrentPage + 1, m_viewModel.TotalPages);
         
         }
         void ResetPageNavigatorVisibility()

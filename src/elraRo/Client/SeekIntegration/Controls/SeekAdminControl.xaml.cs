@@ -14,11 +14,11 @@ using ContentProviderViewModel.Utils;
 using Connectivity.Request.VDrive.Currency;
 using Connectivity.Request.VDrive.Request;
 using Connectivity.Request.VDrive;
-using elraRo.Client.ClientContract.Helpers;
+using Connect.Client.ClientContract.Helpers;
 using elraRo.Client.SeekIntegration.Currency;
 using elraRo.Client.SeekIntegration.Windows;
-using elraRo.Client.Utilities;
-using SeekResources = elraRo.Client.SeekIntegration.Resources.Resources;
+using Connect.Client.Utilities;
+using SeekResources = Connect.Client.SeekIntegration.Resources.Resources;
 
 namespace elraRo.Client.SeekIntegration.Controls
 {
@@ -390,7 +390,7 @@ namespace elraRo.Client.SeekIntegration.Controls
     #region SetDownloadPathStatus()
     private void SetDownloadPathStatus()
     {
-      if (m_Seek.DownloadPathStatus == Seek.DownloadPathStatusEnum.Undefined)
+      if (m_Seek.DownloadPathStatus == Seek.DownloadPathStatusEnum.Checking)
       {
         this.StatusGrid.Visibility = System.Windows.Visibility.Hidden;
         this.CheckingStatusGrid.Visibility = System.Windows.Visibility.Visible;

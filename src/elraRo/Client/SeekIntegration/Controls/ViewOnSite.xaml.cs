@@ -1,5 +1,5 @@
 using elraRo.Client.SeekIntegration.SeekServiceProxy;
-using elraRo.Client.Utilities.AppHelper;
+using static Connect.Client.Utilities.AppHelper;
 
 using System;
 using System.Windows;

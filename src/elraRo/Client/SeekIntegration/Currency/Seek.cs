@@ -9,13 +9,14 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Net;
 
-using elraRo.Client.Utilities;
+using Connect.Client.Utilities;
 using Connect.Shared.ResourcesAndLocale;
 using Connectivity.Request.Runtime;
 using Connectivity.Request.VDrive.Request;
 using ContentProviderViewModel;
 using ContentProviderViewModel.Currency;
-using elraRo.Client.SeekIntegration.Configuration;
+using Connect.Client.SeekIntegration.Configuration;
+using Resources = Connect.Client.SeekIntegration.Resources;
 
 namespace elraRo.Client.SeekIntegration.Currency
 {

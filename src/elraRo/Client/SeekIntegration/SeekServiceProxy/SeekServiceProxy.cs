@@ -5,11 +5,13 @@ using System.Linq;
 using System.Text;
 using System.Web;
 using System.Xml;
-using elraRo.Client.SeekIntegration.Configuration;
-using elraRo.Client.SeekIntegration.Resources;
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.SeekIntegration.Configuration;
+using Resources = Connect.Client.SeekIntegration.Resources;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
 using elraRo.Client.SeekIntegration.Utils;
-using elraRo.Client.Utilities;
+using Connect.Client.Utilities;
+using SeekSearchCondition = Connect.Client.SeekIntegration.SeekServiceProxy.SeekSearchCondition;
+using Namespaces = Connect.Client.SeekIntegration.SeekServiceProxy.Namespaces;
 
 namespace elraRo.Client.SeekIntegration.SeekServiceProxy
 {

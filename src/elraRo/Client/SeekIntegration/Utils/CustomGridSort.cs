@@ -1,9 +1,9 @@
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Markup;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
 
 namespace elraRo.Client.SeekIntegration.Utils
 {

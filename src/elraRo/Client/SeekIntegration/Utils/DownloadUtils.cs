@@ -7,7 +7,7 @@ using System;
 using System.IO;
 using ContentProviderViewModel.Currency;
 using elraRo.Client.SeekIntegration.Currency;
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
 
 namespace elraRo.Client.SeekIntegration.Utils
 {

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using elraRo.Client.SeekIntegration.Configuration;
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.SeekIntegration.Configuration;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
 
 namespace elraRo.Client.SeekIntegration.Utils
 {

@@ -3,7 +3,7 @@
  * caching it in a static field for the whole process.
  */
 using System;
-using elraRo.Client.SeekIntegration.Configuration;
+using Connect.Client.SeekIntegration.Configuration;
 
 namespace elraRo.Client.SeekIntegration.Utils
 {

@@ -1,9 +1,10 @@
 using System;
 using System.CodeDom;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using System.ComponentModel;
 
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Resources = Connect.Client.SeekIntegration.Resources;
 
 namespace elraRo.Client.SeekIntegration.Utils
 {

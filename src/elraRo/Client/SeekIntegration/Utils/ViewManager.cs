@@ -10,10 +10,10 @@ using System;
 using System.Windows.Controls;
 using elraRo.Client.SeekIntegration.Controls;
 using System.Windows;
-using elraRo.Client.Utilities.UserInterface;
-using elraRo.Client.ClientContract;
+using Connect.Client.ClientContract;
 using elraRo.Client.SeekIntegration.ViewModels;
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Resources = Connect.Client.SeekIntegration.Resources;
 using System.Windows.Media;
 
 

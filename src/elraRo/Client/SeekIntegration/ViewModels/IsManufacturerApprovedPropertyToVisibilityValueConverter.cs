@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Data;
-using elraRo.Client.SeekIntegration.Configuration;
+using Connect.Client.SeekIntegration.Configuration;
 
 namespace elraRo.Client.SeekIntegration.ViewModels {
     /// <summary>

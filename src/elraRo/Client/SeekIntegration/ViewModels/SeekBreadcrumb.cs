@@ -1,6 +1,6 @@
 using System;
 
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
 using elraRo.Client.SeekIntegration.Utils;
 using elraRo.Client.SeekIntegration.ViewModels;
 

@@ -1,11 +1,11 @@
 namespace elraRo.Client.SeekIntegration.ViewModels
 {
-    using elraRo.Client.ClientContract;
-    using elraRo.Client.ClientContract.Helpers;
-    using elraRo.Client.ClientContract.ViewModels;
+    using Connect.Client.ClientContract;
+    using Connect.Client.ClientContract.Helpers;
+    using Connect.Client.ClientContract.ViewModels;
     using elraRo.Client.SeekIntegration.Commands;
     using elraRo.Client.SeekIntegration.SeekServiceProxy;
-    using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
+    using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
     using elraRo.Client.SeekIntegration.Utils;
     using System;
     using System.Collections.Generic;
@@ -17,6 +17,9 @@ namespace elraRo.Client.SeekIntegration.ViewModels
     using System.Windows.Threading;
     using SeekViewType = elraRo.Client.SeekIntegration.Utils.ViewManager.SeekViewType;
     using VDriveCommand = Connectivity.Request.VDrive.Command;
+    using SeekSearchCondition = Connect.Client.SeekIntegration.SeekServiceProxy.SeekSearchCondition;
+    using Resources = Connect.Client.SeekIntegration.Resources;
+    using Configuration = Connect.Client.SeekIntegration.Configuration;
 
     /// <summary>
     /// Represents the view model for Seek product.
@@ -81,7 +84,7 @@ namespace elraRo.Client.SeekIntegration.ViewModels
         /// <summary>
         /// Specifies the name of view text labels max size property.
         /// </summary>
-        public const string ViewTextLabelsMaxSizePropertyName = "ViewTextLabelsSize";
+        public const string ViewTextLabelsMaxSizePropertyName = "ViewTextLabelsMaxSize";
 
         /// <summary>
         /// Specifies the name of view text labels property.
@@ -846,7 +849,7 @@ namespace elraRo.Client.SeekIntegration.ViewModels
                 if (!m_isViewOptionsInitialzed)
                 {
                     this.m_isViewOptionsInitialzed = true;
-                    IClientView seekView = ViewManager.DefaultView as ClientContract.IClientView;
+                    IClientView seekView = ViewManager.DefaultView as IClientView;
                     if (seekView != null)
                     {
                         ViewSupportedViewOptions svo = seekView.SupportedViewOptions;
@@ -869,7 +872,7 @@ namespace elraRo.Client.SeekIntegration.ViewModels
             }
             catch (Exception ex)
             {
-                Utilities.AppHelper.GlobalExceptionHandler(ex);
+                Connect.Client.Utilities.AppHelper.GlobalExceptionHandler(ex);
             }
         }
 
@@ -960,7 +963,7 @@ namespace elraRo.Client.SeekIntegration.ViewModels
 
             if (e.Result != null && e.Result is Exception)
             {
-                Utilities.AppHelper.GlobalExceptionHandler(e.Result as Exception);
+                Connect.Client.Utilities.AppHelper.GlobalExceptionHandler(e.Result as Exception);
             }
             else if (e.Result != null && e.Result is CompletedSeekQueryData)
             {
@@ -1046,6 +1049,7 @@ namespace elraRo.Client.SeekIntegration.ViewModels
         {
             this.Entries = entries;
             this.TotalHits = totalHits;
+            this.Hits = entries.Count;
             this.TotalPages = (int)this.TotalHits / Configuration.SeekConfiguration.Instance.SearchPageSize;
             if ((int)this.TotalHits % Configuration.SeekConfiguration.Instance.SearchPageSize != 0)
             {
@@ -1253,7 +1257,7 @@ namespace elraRo.Client.SeekIntegration.ViewModels
             SearchHistoryItem item = new SearchHistoryItem();
 
             item.SearchString = this.LastSearchString;
-            item.Breadcrumb = new List<BreadcrumbData>(this.BreadcrumbNavigatorViewModel.BreadcrumbCollection);
+            item.Breadcrumb = new List<IBreadcrumb>(this.BreadcrumbNavigatorViewModel.BreadcrumbCollection);
 
             var clientView = ViewManager.GetCurrentView() as IClientView;
             var viewOptions = clientView.SupportedViewOptions;

@@ -14,7 +14,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Connect.Shared.ResourcesAndLocale;
 using ContentProviderViewModel.Utils;
-using elraRo.Client.Utilities;
+using Connect.Client.Utilities;
 
 namespace elraRo.Client.SeekIntegration.Windows
 {

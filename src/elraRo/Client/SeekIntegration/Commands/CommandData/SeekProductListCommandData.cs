@@ -1,5 +1,5 @@
 using Connectivity.Request.VDrive.Command;
-using elraRo.Client.SeekIntegration.SeekServiceProxy.Objects;
+using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
 using elraRo.Client.SeekIntegration.Utils;
 using elraRo.Client.SeekIntegration.ViewModels;
 
