@@ -62,17 +62,13 @@ namespace Connect.Client.ClientContract.ViewModels
 
         public ObservableCollection<IBreadcrumb> BreadcrumbCollection { get; private set; }
 
-        /// <summary>The last breadcrumb; setting one of the path cuts the path back to it and browses there.</summary>
+        /// <summary>The last breadcrumb; setting one cuts the path back to it and browses there.</summary>
         public BreadcrumbData Current
         {
             get { return BreadcrumbCollection.Count == 0 ? null : BreadcrumbCollection[BreadcrumbCollection.Count - 1] as BreadcrumbData; }
             set
             {
-                int index = BreadcrumbCollection.IndexOf(value);
-                while (BreadcrumbCollection.Count > index + 1)
-                    BreadcrumbCollection.RemoveAt(BreadcrumbCollection.Count - 1);
-                if (value != null && index < 0)
-                    BreadcrumbCollection.Add(value);
+                CutBackTo(value);
                 OnPathChanged(value, true);
             }
         }
@@ -88,10 +84,20 @@ namespace Connect.Client.ClientContract.ViewModels
             OnPathChanged(null, reloadData);
         }
 
+        /// <summary>Adds a breadcrumb to the path; one already in the path becomes its end.</summary>
         public void Append(BreadcrumbData breadcrumb)
         {
-            BreadcrumbCollection.Add(breadcrumb);
+            CutBackTo(breadcrumb);
             OnPathChanged(breadcrumb, true);
+        }
+
+        private void CutBackTo(BreadcrumbData breadcrumb)
+        {
+            int index = BreadcrumbCollection.IndexOf(breadcrumb);
+            while (BreadcrumbCollection.Count > index + 1)
+                BreadcrumbCollection.RemoveAt(BreadcrumbCollection.Count - 1);
+            if (breadcrumb != null && index < 0)
+                BreadcrumbCollection.Add(breadcrumb);
         }
 
         private void OnPathChanged(BreadcrumbData breadcrumb, bool reloadData)
