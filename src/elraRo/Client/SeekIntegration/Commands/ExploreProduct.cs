@@ -52,13 +52,19 @@ namespace elraRo.Client.SeekIntegration.Commands
                 BreadcrumbData data = new BreadcrumbData(commandData.SelectedEntry.Title,
                                                         commandData.SelectedEntry.Link,
                                                         commandData.SelectedEntry.Title,
-                                                        new SeekBreadcrumb(commandData.SelectedEntry, ViewManager.SeekViewType.Product));
+                                                        new SeekBreadcrumb(commandData.SelectedEntry, ViewType));
                 commandData.ViewModel.DoBrowse(data, true);
             }
             finally
             {
                 System.Windows.Input.Mouse.OverrideCursor = null;
             }
+        }
+
+        /// <summary>The view the entry opens in: the product view.</summary>
+        protected virtual ViewManager.SeekViewType ViewType
+        {
+            get { return ViewManager.SeekViewType.Product; }
         }
     }
 }
