@@ -3,9 +3,11 @@
 // breadcrumb bar to it, and uninitializes it on close.
 using System;
 using System.IO;
+using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Windows.Threading;
 using Connect.Client.ClientContract.ViewModels;
 using Connect.Client.ProviderFramework;
 using Connect.Client.SeekIntegration;
@@ -18,6 +20,7 @@ namespace Host
         public static void Main()
         {
             var application = new Application();
+            SynchronizationContext.SetSynchronizationContext(new DispatcherSynchronizationContext(application.Dispatcher));
             string settingsFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "ConnectHost", "settings.xml");
             var app = new ProviderApplication(settingsFile);
             var provider = new NewProvider();

@@ -94,10 +94,13 @@ namespace Connect.Client.ClientContract.ViewModels
         private void CutBackTo(BreadcrumbData breadcrumb)
         {
             int index = BreadcrumbCollection.IndexOf(breadcrumb);
+            if (breadcrumb != null && index < 0)
+            {
+                BreadcrumbCollection.Add(breadcrumb);
+                return;
+            }
             while (BreadcrumbCollection.Count > index + 1)
                 BreadcrumbCollection.RemoveAt(BreadcrumbCollection.Count - 1);
-            if (breadcrumb != null && index < 0)
-                BreadcrumbCollection.Add(breadcrumb);
         }
 
         private void OnPathChanged(BreadcrumbData breadcrumb, bool reloadData)

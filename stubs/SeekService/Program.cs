@@ -1,7 +1,7 @@
 // Stand-in for the catalogue web service, which can't be reached from here.
 // A small HttpListener server that answers the client's API calls (quick-links feed, search, product
 // details), and serves images, downloadable files and simple site pages. Every answer is computed from
-// catalogue.xml and the request. Wire contract: shared/gaps/catalogue-service.md.
+// catalogue.xml and the request.
 // Start:  dotnet run --project stubs/SeekService -- 8080   (listens on http://127.0.0.1:8080/ until killed)
 
 using System.Buffers.Binary;

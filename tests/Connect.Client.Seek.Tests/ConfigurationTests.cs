@@ -155,16 +155,19 @@ namespace Connect.Client.Seek.Tests
                 Title = "Chair 3/4", Href = "http://127.0.0.1:8080/files/7.dwg", Type = "application/dwg",
                 Links = new List<Link> { sheet }
             };
-            var template = new Link { Title = "Chair", Href = "http://127.0.0.1:8080/files/7.dwt", Type = "Application/DWT" };
+            var template = new Link { Title = "Chair", Href = "http://127.0.0.1:8080/files/7.dwt", Type = "application/dwt" };
+            var upperCaseTemplate = new Link { Title = "Chair", Href = "http://127.0.0.1:8080/files/8.dwt", Type = "Application/DWT" };
             string root = Path.Combine(Path.GetTempPath(), "Chair_7");
 
             drawing.EstablishDownloadPath(root);
             other.EstablishDownloadPath(root);
+            template.EstablishDownloadPath(root);
 
             // "{Title} {hash of Href}.{extension of the MIME type}", characters not allowed in file names dropped; linked files too.
             Assert.Equal(Path.Combine(root, "Chair 34 " + drawing.Href.GetHashCode() + ".dwg"), drawing.DownloadPath);
             Assert.Equal(Path.Combine(root, "Chair sheet " + sheet.Href.GetHashCode() + ".pdf"), sheet.DownloadPath);
             Assert.Equal(Path.Combine(root, "Chair " + other.Href.GetHashCode() + ".unknown"), other.DownloadPath);
+            Assert.Equal(Path.Combine(root, "Chair " + template.Href.GetHashCode() + ".dwt"), template.DownloadPath);
 
             // The entity subclass the host gets for a file.
             Assert.Equal("dwg", drawing.GetFileType());
@@ -172,7 +175,7 @@ namespace Connect.Client.Seek.Tests
             Assert.Equal("", sheet.GetFileType());
 
             // Files a product offers for download: the configured types, whatever the case of the link's type.
-            Assert.Equal(new[] { drawing, template }, FileUtils.GetSupportedFiles(new List<Link> { drawing, sheet, other, template }));
+            Assert.Equal(new[] { drawing, template, upperCaseTemplate }, FileUtils.GetSupportedFiles(new List<Link> { drawing, sheet, other, template, upperCaseTemplate }));
             Assert.Null(FileUtils.GetSupportedFiles(null));
         }
     }

@@ -73,6 +73,7 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy.Objects
             MIMETypeMap.Add("application/x-autocad", "dwg");
             MIMETypeMap.Add("image/vnd.dwg", "dwg");
             MIMETypeMap.Add("drawing/dwg", "dwg");
+            MIMETypeMap.Add("application/dwt", "dwt");
 
             MIMETypeMap.Add("application/xfr", "xfr");
             MIMETypeMap.Add("image/tiff", "tiff");
