@@ -37,6 +37,7 @@ namespace Connect.Client.Seek.Tests
     /// <summary>
     /// A fresh per-user folder (%APPDATA%) and temporary folder (%TEMP%) for one test, with the host's
     /// settings manager handed to DownloadUtils as NewProvider.Init does; all undone on Dispose.
+    /// The plug-in's configuration is left to the provider under test.
     /// </summary>
     internal sealed class UserFolders : IDisposable
     {
@@ -51,7 +52,6 @@ namespace Connect.Client.Seek.Tests
             Environment.SetEnvironmentVariable("APPDATA", AppData);
             Environment.SetEnvironmentVariable("TEMP", Temp);
             DownloadUtils.SettingsManager = new Connect.Client.ProviderFramework.SettingsManager(Path.Combine(Root, "settings.xml"));
-            SeekConfiguration.Initialize(PluginState.ConfigFile);
         }
 
         public string Root { get; private set; }
@@ -79,7 +79,7 @@ namespace Connect.Client.Seek.Tests
             return Shipped.Descendants(list).Elements("Entry").ToDictionary(e => (string)e.Attribute("Title"), e => (string)e.Attribute("Link"));
         }
 
-        private static string Setting(string key)
+        internal static string Setting(string key)
         {
             return Shipped.Descendants("Property").Where(p => (string)p.Attribute("Key") == key).Select(p => (string)p.Attribute("Value")).Single();
         }
@@ -120,6 +120,7 @@ namespace Connect.Client.Seek.Tests
         {
             using (var folders = new UserFolders())
             {
+                SeekConfiguration.Initialize(PluginState.ConfigFile);
                 // First use: the global file is created under %APPDATA% from DefaultFileDownloadLocation.
                 DirectoryInfo first = DownloadUtils.GetDownloadLocation();
                 string seeded = Setting("DefaultFileDownloadLocation").Replace("%TEMP%", folders.Temp);

@@ -4,10 +4,12 @@ using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Xml.Linq;
 using Connect.Client.SeekIntegration.Configuration;
 using Connectivity.Request.VDrive.Currency;
+using ContentProviderViewModel;
 using ContentProviderViewModel.Currency;
 using OlderProvider = elraRo.Client.SeekIntegration.Currency.Seek;
 using Xunit;
@@ -17,7 +19,8 @@ namespace Connect.Client.Seek.Tests
     /// <summary>
     /// The older version's provider (a "content provider" in the older host's list): its connection check
     /// and its download folder. Both keep the site address and the folder in static fields, loaded on first
-    /// read, so each is read by one test only.
+    /// read, so each is read by one test only. The provider initializes the plug-in's configuration itself,
+    /// when its type is first used, as its host creates it.
     /// </summary>
     [Collection(PluginState.Name)]
     public class OlderProviderTests
@@ -39,6 +42,7 @@ namespace Connect.Client.Seek.Tests
             try
             {
                 config.Save(AppDomain.CurrentDomain.BaseDirectory + configFile);
+                RuntimeHelpers.RunClassConstructor(typeof(OlderProvider).TypeHandle);
                 SeekConfiguration.Initialize(configFile);
                 listener.Prefixes.Add(site);
                 listener.Start();
@@ -89,6 +93,8 @@ namespace Connect.Client.Seek.Tests
             using (var folders = new UserFolders())
             {
                 var seek = new OlderProvider();
+                Assert.Equal(typeof(OlderProvider).AssemblyQualifiedName,
+                    ViewModel.Instance.RegisteredContentProviders[ConfigurationTests.Setting("DisplayName")]);
                 string globalFile = Path.Combine(folders.AppData, "SeekGlobalConfiguration.xml");
 
                 // First use: the global file is created from the default location (%TEMP% expanded), the folder

@@ -34,6 +34,7 @@ namespace elraRo.Client.SeekIntegration.Currency
         {
             try
             {
+                SeekConfiguration.Initialize("Connect.Client.Seek.config");
                 // Register this content provider to allow it to be shown in the list of providers view
                 ViewModel.Instance.RegisterContentProvider(SeekConfigPropertyValue("DisplayName"),
                                typeof(Seek).AssemblyQualifiedName);
