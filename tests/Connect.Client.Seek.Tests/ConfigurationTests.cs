@@ -21,17 +21,10 @@ namespace Connect.Client.Seek.Tests
         public const string Name = "Plug-in configuration";
 
         /// <summary>
-        /// The file the provider loads (SeekClientProvider's constructor), shipped next to the plug-in.
-        /// SeekConfigurationSection appends it to AppDomain.BaseDirectory as it is: a host's BaseDirectory
-        /// ends with a separator under .NET Framework, the test domain's under Mono does not, so it gets one here.
+        /// The file the provider loads (SeekClientProvider's constructor), shipped next to the plug-in;
+        /// SeekConfigurationSection appends it to AppDomain.BaseDirectory (see the test project for Mono).
         /// </summary>
-        public static readonly string ConfigFile = NextToPlugin("Connect.Client.Seek.config");
-
-        public static string NextToPlugin(string fileName)
-        {
-            string separator = Path.DirectorySeparatorChar.ToString();
-            return (AppDomain.CurrentDomain.BaseDirectory.EndsWith(separator) ? "" : separator) + fileName;
-        }
+        public const string ConfigFile = "Connect.Client.Seek.config";
     }
 
     /// <summary>

@@ -37,7 +37,7 @@ namespace Connect.Client.Seek.Tests
             // The shipped configuration, with the web site moved to this test's own listener.
             XDocument config = XDocument.Load(AppDomain.CurrentDomain.BaseDirectory + PluginState.ConfigFile);
             config.Descendants("Property").Single(p => (string)p.Attribute("Key") == "WebsiteURL").SetAttributeValue("Value", site);
-            string configFile = PluginState.NextToPlugin("ping-" + Guid.NewGuid().ToString("N") + ".config");
+            string configFile = "ping-" + Guid.NewGuid().ToString("N") + ".config";
             var listener = new HttpListener();
             try
             {
