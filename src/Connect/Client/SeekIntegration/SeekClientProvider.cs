@@ -448,12 +448,12 @@ namespace Connect.Client.SeekIntegration
 
 
         /// <summary>
-        /// Only the sort direction is kept, and the property name is always replaced by "bynone".
-        /// For example, a descending grouping on any property becomes ("bynone", Descending).
+        /// The view model's empty property name (no grouping) becomes "bynone"; any other name and
+        /// the direction are kept. For example, ("", Descending) becomes ("bynone", Descending).
         /// </summary>
         SortDescription ConvertViewModelGroupPropertyName(SortDescription viewModelValue)
         {
-            return new SortDescription("bynone", viewModelValue.Direction);
+            return new SortDescription(string.IsNullOrEmpty(viewModelValue.PropertyName) ? "bynone" : viewModelValue.PropertyName, viewModelValue.Direction);
         }
 
         #endregion
@@ -585,9 +585,9 @@ namespace Connect.Client.SeekIntegration
         {
             get
             {
-                // A case-sensitive comparison with the machine name. It is false while Host has
+                // A case-insensitive comparison with the machine name. It is false while Host has
                 // never been assigned, since null does not equal the name.
-                return (string.Compare(Host, System.Environment.MachineName) == 0);
+                return (string.Compare(Host, System.Environment.MachineName, true) == 0);
             }
         }
 

@@ -54,7 +54,7 @@ namespace elraRo.Client.SeekIntegration
         }
 
         /// <summary>
-        /// The handler is detached first, so changes raised while the views and view model are torn
+        /// The handlers are detached first, so changes raised while the views and view model are torn
         /// down do not reach this provider. Views are disposed before the view model they were
         /// given. Removing a freshly built delegate works because delegates compare equal by target
         /// and method.
@@ -65,6 +65,7 @@ namespace elraRo.Client.SeekIntegration
             
             //cleanup
             m_viewModel.PropertyChanged -= new PropertyChangedEventHandler(m_viewModel_PropertyChanged);
+            ViewManager.ViewTypeChanged -= new EventHandler(ViewTypeChanged);
             //clean up views
             ViewManager.DisposeViews();
             //do the last clean up in viewModel
@@ -545,12 +546,16 @@ namespace elraRo.Client.SeekIntegration
         }
 
         /// <summary>
-        /// The view model's property name is dropped and "bynone" is always used, keeping only the
-        /// direction. For example, ("Title", Descending) becomes ("bynone", Descending).
+        /// The view model's empty property name (no grouping) becomes "bynone"; any other name and
+        /// the direction are kept. For example, ("", Descending) becomes ("bynone", Descending).
         /// </summary>
         SortDescription ConvertViewModelGroupPropertyName(SortDescription viewModelValue)
         {
-            string propertyName = "bynone";
+            string propertyName = viewModelValue.PropertyName;
+            if (string.IsNullOrEmpty(propertyName))
+            {
+                propertyName = "bynone";
+            }
 
             return new SortDescription(propertyName, viewModelValue.Direction);
         }

@@ -47,12 +47,11 @@ namespace Connect.Client.SeekIntegration.Controls
             m_connMess = String.IsNullOrEmpty(connFailureMessage) ? string.Empty : connFailureMessage;
             m_connEx = connEx;
             FailureMessageTextBox.Text = m_connMess;
-            RetryButton.Visibility = String.IsNullOrEmpty(m_connMess) ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
+            RetryButton.Visibility = (String.IsNullOrEmpty(m_connMess) || m_retryFunc == null) ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
             ConnectingImage.Visibility = System.Windows.Visibility.Collapsed;
             ConnectionFailureImage.Visibility = System.Windows.Visibility.Visible;
             ConnectionFailureLabel.Content = Connect.Client.SeekIntegration.Resources.Resources.ConnectionFailure;
             TextGroupBox.Visibility = System.Windows.Visibility.Visible;
-            RetryButton.Visibility = System.Windows.Visibility.Visible;
         }
 
         public void EnterConnectingMode()

@@ -88,6 +88,7 @@ namespace Connect.Client.SeekIntegration.Controls
         public void Dispose()
         {
             ViewManager.ViewTypeChanged -= ViewTypeChangedEventHandler;
+            m_viewModel.PropertyChanged -= viewModel_PropertyChanged;
             m_viewModel = null;
         }
 

@@ -62,7 +62,7 @@ namespace Connect.Client.SeekIntegration.Controls
 
         private void MainListBox_MouseMove(object sender, MouseEventArgs e)
         {
-            if (e.LeftButton == MouseButtonState.Pressed)
+            if (e.LeftButton == MouseButtonState.Pressed && this.DataContext is SeekFileViewModel)
             {
                 SeekFileViewModel vm = this.DataContext as SeekFileViewModel;
                 vm.SelectedLink = GetSelectedLink(e.OriginalSource as DependencyObject);

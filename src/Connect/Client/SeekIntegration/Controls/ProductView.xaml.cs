@@ -73,7 +73,7 @@ namespace Connect.Client.SeekIntegration.Controls
             if (m_filesView.DataContext != null && m_filesView.DataContext is SeekFileViewModel)
             {
                 SeekFileViewModel fileViewModel = m_filesView.DataContext as SeekFileViewModel;
-                m_viewModel.TotalHits = fileViewModel.CurrentLinks.Count;
+                m_viewModel.TotalHits = (fileViewModel.CurrentLinks != null ? fileViewModel.CurrentLinks.Count : 0);
 
                 m_filesView.NoFilesTextBlock.Visibility = (fileViewModel.CurrentLinks != null && fileViewModel.CurrentLinks.Count > 0) ? Visibility.Hidden : Visibility.Visible;
                 m_filesView.MainListBox.Visibility = (m_filesView.NoFilesTextBlock.Visibility == Visibility.Hidden ? Visibility.Visible : Visibility.Hidden);

@@ -76,13 +76,8 @@ namespace Connect.Client.SeekIntegration.Controls {
 		}
 
 		private void InitializeData() {
-			if (m_Seek.DownloadPath != null) {
-				DownloadLocTextBox.Text = (m_Seek.DownloadPath != null) ? m_Seek.DownloadPath.FullName : string.Empty;
-			}
-
-			if (DownloadLocTextBox.Text.Length > 0) {
-				DownloadLocTextBox.ToolTip = DownloadLocTextBox.Text;
-			}
+			DownloadLocTextBox.Text = (m_Seek.DownloadPath != null) ? m_Seek.DownloadPath.FullName : string.Empty;
+			DownloadLocTextBox.ToolTip = (DownloadLocTextBox.Text.Length > 0) ? DownloadLocTextBox.Text : null;
 
 			SetDisplayVisibility();
 

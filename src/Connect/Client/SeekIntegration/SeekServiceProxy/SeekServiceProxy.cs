@@ -39,7 +39,7 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy
             try
             {
                 string requestString = SeekConfiguration.Instance.RootUrl + SeekConfiguration.Instance.FeedApiUrl + "CEQuicklinksACAD";
-                var response = HttpRequestUtil.Request(requestString);
+                using (var response = HttpRequestUtil.Request(requestString))
                 using (XmlReader xmlReader = XmlReader.Create(response.GetResponseStream()))
                 {
                     while (xmlReader.Read())
@@ -89,8 +89,8 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy
             List<Entry> entries = new List<Entry>();
 
             // Load One page of the Search results
-            var response = HttpRequestUtil.Request(query);
             int totalResults = 0;
+            using (var response = HttpRequestUtil.Request(query))
             using (XmlReader xmlReader = XmlReader.Create(response.GetResponseStream()))
             {
                 while (xmlReader.Read())
@@ -359,7 +359,7 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy
         {
             int totalResults = 0;
 
-            var response = HttpRequestUtil.Request(query);
+            using (var response = HttpRequestUtil.Request(query))
             using (XmlReader xmlReader = XmlReader.Create(response.GetResponseStream()))
             {
                 xmlReader.ReadToFollowing("SearchResponse");
@@ -797,7 +797,9 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy
                         }
 
                         xmlReader.MoveToElement();
-                        attr.DisplayValue = ReadValue(xmlReader.ReadOuterXml()).Trim();
+                        XmlReader attrReader = xmlReader.ReadSubtree();
+                        attrReader.MoveToContent();
+                        attr.DisplayValue = ReadValue(attrReader.ReadOuterXml()).Trim();
                         attr.DisplayValue = attr.DisplayValue.Replace("\t", "");
                         attr.DisplayValue = attr.DisplayValue.Replace("\n", "");
                         if (!item.NormalizedAttributes.Any(a => a.DisplayName == attr.DisplayName))
@@ -993,8 +995,8 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy
                     switch (xmlReader.Name)
                     {
                         case "A:thumbnail-file":
-                            link.ThumbnailFile = xmlReader.GetAttribute("src");
-                            if (link.ThumbnailFile.Contains("./"))
+                            link.ThumbnailFile = xmlReader.GetAttribute("src") ?? link.ThumbnailFile;
+                            if (link.ThumbnailFile != null && link.ThumbnailFile.Contains("./"))
                             {
                                 link.ThumbnailFile = NoFileImageThumbnailLink;
                             }

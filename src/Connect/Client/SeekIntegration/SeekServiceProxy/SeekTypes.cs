@@ -40,7 +40,7 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy
         static public class Properties
         {
             public static readonly string Category = "category";
-            public static readonly string Manufacturer = "maufacturer";
+            public static readonly string Manufacturer = "manufacturer";
             public static readonly string Catalog = "catalog";
             public static readonly string Filetype = "filetype";
         }

@@ -337,7 +337,7 @@ namespace Connect.Client.SeekIntegration.Utils
             output = output.Replace(Path.PathSeparator.ToString(), string.Empty);
             output = output.Replace(Path.VolumeSeparatorChar.ToString(), string.Empty);
 
-            foreach (char c in Path.GetInvalidPathChars())
+            foreach (char c in Path.GetInvalidFileNameChars())
             {
                 output = output.Replace(c.ToString(), "");
             }

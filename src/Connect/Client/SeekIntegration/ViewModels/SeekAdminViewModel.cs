@@ -63,7 +63,7 @@ namespace Connect.Client.SeekIntegration.ViewModels
 
         public bool CheckSeekPathStatus()
         {
-            if (WebsiteUrl == null)
+            if (DownloadPath == null)
             {
                 ConnectionException = new Exception(Resources.Resources.PathNotSet);
                 SeekAdminStatus = SeekStatusEnum.InvalidPath;
@@ -106,6 +106,8 @@ namespace Connect.Client.SeekIntegration.ViewModels
                 ConnectionException = ex;
                 return false;
             }
+            SeekAdminStatus = SeekStatusEnum.None;
+            ConnectionException = null;
             return true;
         }
 

@@ -430,13 +430,15 @@ namespace Connect.Client.SeekIntegration.ViewModels
         private void m_workerSeekQuery_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Win7 Defect 514745 # 43
-            // Set Searching to false when task is done or canceled
-            this.Searching = false;
-
+            // A canceled task was canceled by CancelSearch, which has set Searching to false already,
+            // and a newer query may be running
             if (e.Cancelled)
             {
                 return;
             }
+
+            // Set Searching to false when task is done
+            this.Searching = false;
 
             if (e.Result != null && e.Result is Exception)
             {
@@ -486,7 +488,7 @@ namespace Connect.Client.SeekIntegration.ViewModels
 
         private void m_workerSeekQuery_DoWork(object sender, DoWorkEventArgs e)
         {
-            LocaleAwareBackgroundWorker seekQueryWorker = m_workerSeekQuery;
+            LocaleAwareBackgroundWorker seekQueryWorker = sender as LocaleAwareBackgroundWorker;
 
             try
             {

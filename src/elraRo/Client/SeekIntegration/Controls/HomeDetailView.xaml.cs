@@ -72,6 +72,7 @@ namespace elraRo.Client.SeekIntegration.Controls
         public void Dispose()
         {
             ViewManager.ViewTypeChanged -= new EventHandler(ViewTypeChangedEventHandler);
+            this.m_viewModel.PropertyChanged -= new PropertyChangedEventHandler(viewModel_PropertyChanged);
 
             this.m_viewModel = null;
         }

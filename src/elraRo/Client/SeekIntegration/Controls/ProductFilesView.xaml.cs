@@ -49,7 +49,7 @@ namespace elraRo.Client.SeekIntegration.Controls {
         }
 
         void MainListBox_MouseMove(object sender, MouseEventArgs e) {
-            if (e.LeftButton == MouseButtonState.Pressed) {
+            if (e.LeftButton == MouseButtonState.Pressed && DataContext is SeekFileViewModel) {
                 SeekFileViewModel seekFileViewModel = DataContext as SeekFileViewModel;
                 seekFileViewModel.SelectedLink = GetSelectedLink(e.OriginalSource as DependencyObject);
 

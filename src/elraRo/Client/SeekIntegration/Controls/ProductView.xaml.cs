@@ -89,23 +89,24 @@ namespace elraRo.Client.SeekIntegration.Controls
                 DescListBoxItem.IsSelected = true;
 
                 // Description binds to the whole entry, specs to its Item, and files to a wrapper
-                // over its Links. With no entries every pane gets null.
-                m_descView.DataContext = m_viewModel.Entries.Count > 0 ?
+                // over its Links. With no entries (null or empty) every pane gets null.
+                bool hasEntries = m_viewModel.Entries != null && m_viewModel.Entries.Count > 0;
+                m_descView.DataContext = hasEntries ?
                     m_viewModel.Entries[0] : null;
 
-                m_specView.DataContext = m_viewModel.Entries.Count > 0 ?
+                m_specView.DataContext = hasEntries ?
                     m_viewModel.Entries[0].Item : null;
 
-                m_filesView.DataContext = m_viewModel.Entries.Count > 0 ?
+                m_filesView.DataContext = hasEntries ?
                     new SeekFileViewModel(m_viewModel.Entries[0].Links) : null;
 
                 // The no-description message appears only when an entry exists and its Summary is
                 // null or empty; with no entries it stays hidden.
-                m_descView.NoDescriptionTextBlock.Visibility = (m_viewModel.Entries.Count > 0 && string.IsNullOrEmpty(m_viewModel.Entries[0].Summary)) ?
+                m_descView.NoDescriptionTextBlock.Visibility = (hasEntries && string.IsNullOrEmpty(m_viewModel.Entries[0].Summary)) ?
                     Visibility.Visible : Visibility.Hidden;
 
                 // to make sure the "no specs" message only displayed after spec data loaded
-                m_specView.NoSpecsTextBlock.Visibility = m_viewModel.Entries.Count > 0 && m_viewModel.Entries[0].Item != null &&
+                m_specView.NoSpecsTextBlock.Visibility = hasEntries && m_viewModel.Entries[0].Item != null &&
                     m_viewModel.Entries[0].Item.NormalizedAttributes.Count > 0 ? Visibility.Hidden : Visibility.Visible;
 
                 // Example: one entry whose Item has 3 NormalizedAttributes hides the message and
@@ -119,7 +120,7 @@ namespace elraRo.Client.SeekIntegration.Controls
                 if (m_filesView.DataContext != null && m_filesView.DataContext is SeekFileViewModel)
                 {
                     SeekFileViewModel _viewModel = m_filesView.DataContext as SeekFileViewModel;
-                    m_viewModel.TotalHits = _viewModel.CurrentLinks.Count;
+                    m_viewModel.TotalHits = (_viewModel.CurrentLinks != null) ? _viewModel.CurrentLinks.Count : 0;
                     m_filesView.NoFilesTextBlock.Visibility = (_viewModel.CurrentLinks != null && _viewModel.CurrentLinks.Count > 0) ? Visibility.Hidden : Visibility.Visible;
                     m_filesView.MainListBox.Visibility = m_filesView.NoFilesTextBlock.Visibility == Visibility.Hidden ?
                             Visibility.Visible : Visibility.Hidden;

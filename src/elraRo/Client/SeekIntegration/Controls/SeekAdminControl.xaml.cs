@@ -79,15 +79,8 @@ namespace elraRo.Client.SeekIntegration.Controls
     #region IntializeData()
     private void InitializeData()
     {
-      if (m_Seek.DownloadPath != null)
-      {
-        DownloadLocTextBox.Text = (m_Seek.DownloadPath != null) ? m_Seek.DownloadPath.FullName : string.Empty;
-      }
-
-      if (DownloadLocTextBox.Text.Length > 0)
-      {
-        DownloadLocTextBox.ToolTip = DownloadLocTextBox.Text;
-      }
+      DownloadLocTextBox.Text = (m_Seek.DownloadPath != null) ? m_Seek.DownloadPath.FullName : string.Empty;
+      DownloadLocTextBox.ToolTip = (DownloadLocTextBox.Text.Length > 0) ? DownloadLocTextBox.Text : null;
 
       ProviderName.Content = (string.IsNullOrEmpty(m_Seek.FriendlyName) ? m_Seek.Name : m_Seek.FriendlyName);
       ProviderStatusGrid.Visibility = System.Windows.Visibility.Collapsed;
@@ -105,7 +98,7 @@ namespace elraRo.Client.SeekIntegration.Controls
       {
         ProviderStatusGrid.Visibility = System.Windows.Visibility.Visible;
         ConnectionFailureCtrl.SetData(m_Seek.ConnectionException == null ? SeekResources.ConnectionFailed : m_Seek.ConnectionException.Message,
-          m_Seek.ConnectionException, m_Seek.WebsiteUrl.ToString(),
+          m_Seek.ConnectionException, (m_Seek.WebsiteUrl != null) ? m_Seek.WebsiteUrl.ToString() : string.Empty,
           ManageProviderAddFailureDetailControl.SourceTypeEnum.LibertyVD, true); 
       }
 
@@ -309,8 +302,9 @@ namespace elraRo.Client.SeekIntegration.Controls
               m_Seek.DownloadPathPingAsync();
             }
           }
-          catch
+          catch (Exception ex)
           {
+            AppHelper.GlobalExceptionHandler.Invoke(ex);
           }
         }
       }
@@ -405,6 +399,7 @@ namespace elraRo.Client.SeekIntegration.Controls
       this.ErrorWatchedGrid.Visibility = System.Windows.Visibility.Collapsed;
       this.YesWatchedGrid.Visibility = System.Windows.Visibility.Collapsed;
       this.NoWatchedGrid.Visibility = System.Windows.Visibility.Collapsed;
+      this.DetailsTextBlock.Visibility = System.Windows.Visibility.Collapsed;
 
       this.StatusGrid.Visibility = System.Windows.Visibility.Visible;
 

@@ -303,6 +303,7 @@ namespace elraRo.Client.SeekIntegration.Currency
             {
                 DownloadPathStatus = DownloadPathStatusEnum.InvalidPath;
                 DownloadPathVDriveConfig = null;
+                DownloadPathManagedLocation = null;
                 VDriveStatus = VDriveStatusEnum.Unknown;
 
                 return new DownloadPathPingResult(false, DownloadPathStatusEnum.InvalidPath, null, null, VDriveStatusEnum.Unknown,
@@ -311,6 +312,7 @@ namespace elraRo.Client.SeekIntegration.Currency
 
             DownloadPathStatus = DownloadPathStatusEnum.Checking;
             DownloadPathVDriveConfig = null;
+            DownloadPathManagedLocation = null;
             VDriveStatus = VDriveStatusEnum.Unknown;
 
             System.Diagnostics.Stopwatch watch = new System.Diagnostics.Stopwatch();
@@ -323,6 +325,7 @@ namespace elraRo.Client.SeekIntegration.Currency
 
             DownloadPathStatus = res.Status;
             DownloadPathVDriveConfig = res.VDriveConfig;
+            DownloadPathManagedLocation = res.DownloadPathManagedLocation;
             VDriveStatus = res.VDriveStatus;
 
             return new DownloadPathPingResult(res.Success, res.Status, res.VDriveConfig, res.DownloadPathManagedLocation,
@@ -769,7 +772,8 @@ namespace elraRo.Client.SeekIntegration.Currency
         {
             get
             {
-                if (!m_FileDownloadLocationLoaded)
+                // A null location is loaded again on the next read.
+                if (!m_FileDownloadLocationLoaded || m_FileDownloadLocation == null)
                 {
                     m_FileDownloadLocationLoaded = true;
 
@@ -842,7 +846,10 @@ namespace elraRo.Client.SeekIntegration.Currency
                             }
                         }
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        ClientLog.LogException(ex);
+                    }
                 }
                
                 return m_FileDownloadLocation;

@@ -47,8 +47,7 @@ namespace elraRo.Client.SeekIntegration.SeekServiceProxy
          {
             url = SeekConfiguration.Instance.RootUrl + SeekConfiguration.Instance.FeedApiUrl +
                   "CEQuicklinksACAD";
-            var response = HttpRequestUtil.Request(url);
-
+            using (var response = HttpRequestUtil.Request(url))
             using (var xmlReader = XmlReader.Create(response.GetResponseStream()))
             {
                while (!isError && xmlReader.Read())
@@ -110,10 +109,9 @@ namespace elraRo.Client.SeekIntegration.SeekServiceProxy
       public static SearchResponse Search(string query)
       {
          var entries = new List<Entry>();
-         var response = HttpRequestUtil.Request(query);
-
          var totalResults = 0;
 
+         using (var response = HttpRequestUtil.Request(query))
          using (var xmlReader = XmlReader.Create(response.GetResponseStream()))
          {
             while (xmlReader.Read())
@@ -337,8 +335,7 @@ namespace elraRo.Client.SeekIntegration.SeekServiceProxy
       private static int GetTotalResultsOnly(string query)
       {
          int totalResults = 0;
-         var response = HttpRequestUtil.Request(query);
-
+         using (var response = HttpRequestUtil.Request(query))
          using (var xmlReader = XmlReader.Create(response.GetResponseStream()))
          {
             xmlReader.ReadToFollowing("SearchResponse");
@@ -706,7 +703,9 @@ namespace elraRo.Client.SeekIntegration.SeekServiceProxy
                   }
                   xmlReader.MoveToElement();
                   //call to try and get the value as text
-                  attr.DisplayValue = ReadValue(xmlReader.ReadOuterXml()).Trim();
+                  XmlReader attrReader = xmlReader.ReadSubtree();
+                  attrReader.MoveToContent();
+                  attr.DisplayValue = ReadValue(attrReader.ReadOuterXml()).Trim();
 
                   //replace tabs and new lines
                   attr.DisplayValue = attr.DisplayValue.Replace("\t", "");
@@ -874,8 +873,8 @@ namespace elraRo.Client.SeekIntegration.SeekServiceProxy
                switch (xmlReader.Name)
                {
                   case "A:thumbnail-file":
-                     link.ThumbnailFile = xmlReader.GetAttribute("src");
-                     if (link.ThumbnailFile.Contains("./"))
+                     link.ThumbnailFile = xmlReader.GetAttribute("src") ?? link.ThumbnailFile;
+                     if (link.ThumbnailFile != null && link.ThumbnailFile.Contains("./"))
                      {
                         link.ThumbnailFile = NoFileImageThumbnailLink;
                      }

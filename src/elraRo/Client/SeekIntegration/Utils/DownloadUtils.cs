@@ -67,7 +67,7 @@ namespace elraRo.Client.SeekIntegration.Utils
 
         /// <summary>
         /// Strips both kinds of slash, the path-list separator and the volume separator, then every
-        /// character Path.GetInvalidPathChars reports. The result holds no directory or volume
+        /// character Path.GetInvalidFileNameChars reports. The result holds no directory or volume
         /// separators.
         /// </summary>
         static String Sanitize(String input)
@@ -79,7 +79,7 @@ namespace elraRo.Client.SeekIntegration.Utils
             ret = ret.Replace(System.IO.Path.PathSeparator.ToString(), String.Empty);
             ret = ret.Replace(System.IO.Path.VolumeSeparatorChar.ToString(), String.Empty);
 
-            char[] invalidChars = System.IO.Path.GetInvalidPathChars();
+            char[] invalidChars = System.IO.Path.GetInvalidFileNameChars();
             foreach (char c in invalidChars)
             {
                 ret = ret.Replace(c.ToString(), "");

@@ -954,12 +954,12 @@ namespace elraRo.Client.SeekIntegration.ViewModels
         /// <param name="e">The <see cref="System.ComponentModel.RunWorkerCompletedEventArgs"/> instance containing the event data.</param>
         private void m_workerSeekQuery_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            this.Searching = false;
-
             if (e.Cancelled == true)
             {
                 return;
             }
+
+            this.Searching = false;
 
             if (e.Result != null && e.Result is Exception)
             {
@@ -1004,7 +1004,7 @@ namespace elraRo.Client.SeekIntegration.ViewModels
         /// <param name="e">The <see cref="System.ComponentModel.DoWorkEventArgs"/> instance containing the event data.</param>
         private void m_workerSeekQuery_DoWork(object sender, DoWorkEventArgs e)
         {
-            var backgroundWorker = this.m_workerSeekQuery;
+            var backgroundWorker = sender as Connect.Shared.ResourcesAndLocale.LocaleAwareBackgroundWorker;
             try
             {
                 var data = e.Argument as BackgroundSeekQueryData;
