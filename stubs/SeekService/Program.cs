@@ -138,14 +138,14 @@ static class Program
 
     // ---- Query grammar, as the client builds it (BuildSearchUrl):
     //      [ "prop:value" | free-text terms ] [ " AND (filetype:T1 OR filetype:T2 ...)" ]
-    //      prop is catalog (value "INTERNAL~<library>" or "<library>"), category, maufacturer/manufacturer or filetype;
+    //      prop is catalog (value "INTERNAL~<library>" or "<library>"), category, manufacturer or filetype;
     //      the value is the whole rest, compared case-insensitively. Free-text terms are AND-ed, each a
     //      case-insensitive whole word (or word run) of the product's text. The trailing filter keeps products with a
     //      file of one of the types. An empty remainder matches every product.
 
     static readonly Regex FilterRx = new(@"^(?<rest>.*?)\s*\bAND\s*\(\s*(?<types>filetype:[^\s()]+(?:\s+OR\s+filetype:[^\s()]+)*)\s*\)$",
         RegexOptions.IgnoreCase | RegexOptions.Singleline);
-    static readonly Regex PropRx = new(@"^(?<prop>catalog|category|maufacturer|manufacturer|filetype):(?<value>.+)$",
+    static readonly Regex PropRx = new(@"^(?<prop>catalog|category|manufacturer|filetype):(?<value>.+)$",
         RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
     static List<Product> Find(string query, out string error)

@@ -47,7 +47,7 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy.Objects
 
             MIMETypeMap.Add("application/msword", "doc");
             MIMETypeMap.Add("application/doc", "doc");
-            MIMETypeMap.Add("application/x-soffice", "docx");
+            MIMETypeMap.Add("application/x-soffice", "doc");
 
             MIMETypeMap.Add("application/pdf", "pdf");
             MIMETypeMap.Add("application/x-pdf", "pdf");

@@ -60,7 +60,7 @@ namespace elraRo.Client.SeekIntegration.SeekServiceProxy.Objects
             //Word document
             MIMETypeMap.Add("application/msword", "doc");
             MIMETypeMap.Add("application/doc", "doc");
-            MIMETypeMap.Add("application/x-soffice", "docx");
+            MIMETypeMap.Add("application/x-soffice", "doc");
 
             //PDF document
             MIMETypeMap.Add("application/pdf", "pdf");
