@@ -33,10 +33,11 @@ namespace Connect.Client.Seek.Tests
 
         private static T Read<T>(Type proxy, string method, string xml)
         {
+            // Inside an answer's root, which declares the two namespaces.
             XmlReader reader = XmlReader.Create(new StringReader(
-                xml.Replace("<A:part ", "<A:part xmlns='http://www.w3.org/2005/Atom' xmlns:A='" + PartNamespace + "' ")
-                   .Replace("<link ", "<link xmlns='http://www.w3.org/2005/Atom' xmlns:A='" + PartNamespace + "' ")));
+                "<SearchResponse xmlns='http://www.w3.org/2005/Atom' xmlns:A='" + PartNamespace + "'>" + xml + "</SearchResponse>"));
             reader.MoveToContent();
+            reader.Read();
             return (T)proxy.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { reader.ReadSubtree() });
         }
 
@@ -57,7 +58,7 @@ namespace Connect.Client.Seek.Tests
         public void ProductSpecificationsAndFileLinksAreReadWhateverTheLayout()
         {
             // Specification elements side by side, with no white space between them.
-            const string part = "<A:part ><A:title>Chair</A:title><Seat_height>45</Seat_height><Width>50</Width>" +
+            const string part = "<A:part><A:title>Chair</A:title><Seat_height>45</Seat_height><Width>50</Width>" +
                 "<Finish><value>beech</value><value>oak</value></Finish></A:part>";
             // A thumbnail element with an end tag, and one with no source.
             const string logo = "<link rel='manuflogo' href='http://127.0.0.1:8080/logo'><A:thumbnail-file src='http://127.0.0.1:8080/img/acme.png'></A:thumbnail-file></link>";
