@@ -840,16 +840,16 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy
 
         private static String ReadValue(String outterXml)
         {
-            String str = String.Empty;
+            String result = String.Empty;
 
             using (var reader = XmlReader.Create(new StringReader(outterXml)))
             {
                 reader.MoveToContent();
-                str = reader.ReadString().Trim();
+                result = reader.ReadString().Trim();
             }
 
-            if (!String.IsNullOrEmpty(str))
-                return str;
+            if (!String.IsNullOrEmpty(result))
+                return result;
 
             using (var reader = XmlReader.Create(new StringReader(outterXml)))
             {
@@ -892,17 +892,17 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy
                 {
                     foreach (String val in values)
                     {
-                        str += val + ", ";
+                        result += val + ", ";
                     }
-                    str = str.Remove(str.Length - 2); //remove extra ", "
+                    result = result.Remove(result.Length - 2); //remove extra ", "
                 }
                 else
                 {
-                    str = firstValue + "-" + lastValue;
+                    result = firstValue + "-" + lastValue;
                 }
             }
 
-            return str;
+            return result;
         }
 
         private static Category ReadCategory(XmlReader xmlReader)
