@@ -66,9 +66,9 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy.Objects
 
             string filename = string.Format("{0} {1}.{2}", this.Title, this.Href.GetHashCode(), MIMEConstants.GetMIMEDisplayName(this.Type).ToLowerInvariant());
 
-            foreach (char coerce in Path.GetInvalidFileNameChars())
+            foreach (char invalidChar in Path.GetInvalidFileNameChars())
             {
-                filename = filename.Replace(coerce.ToString(), string.Empty);
+                filename = filename.Replace(invalidChar.ToString(), string.Empty);
             }
 
             this.DownloadPath = Path.Combine(rootPath, filename);
