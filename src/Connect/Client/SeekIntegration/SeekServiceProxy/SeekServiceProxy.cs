@@ -236,8 +236,7 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy
             url = url.Replace(SeekConfiguration.Instance.SearchApiUrl, SeekConfiguration.Instance.SearchWebUrl);
             url = url.Replace(SeekConfiguration.Instance.SearchApiUrl_NoLocale, SeekConfiguration.Instance.SearchWebUrl);
 
-            string prodLookup = PRODID_PARAMETER;
-            int prodInd = url.IndexOf(prodLookup, StringComparison.InvariantCultureIgnoreCase);
+            int prodInd = url.IndexOf(PRODID_PARAMETER, StringComparison.InvariantCultureIgnoreCase);
             if (prodInd >= 0)
             {
                 string newUrl = url.Substring(0, prodInd);

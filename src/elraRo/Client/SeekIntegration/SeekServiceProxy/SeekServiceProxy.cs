@@ -236,8 +236,7 @@ namespace elraRo.Client.SeekIntegration.SeekServiceProxy
 
       public static string CleanseSeekUrl(string url)
       {
-         string strSearch = PRODID_PARAMETER;
-         int index = url.IndexOf(strSearch, StringComparison.InvariantCultureIgnoreCase);
+         int index = url.IndexOf(PRODID_PARAMETER, StringComparison.InvariantCultureIgnoreCase);
          if (index >= 0)
          {
             string strUrl = url.Substring(0, index);
