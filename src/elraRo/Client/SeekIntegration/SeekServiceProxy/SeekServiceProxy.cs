@@ -145,11 +145,11 @@ namespace elraRo.Client.SeekIntegration.SeekServiceProxy
 
          if (entry.Group != null && string.Compare(entry.Group.Name, GroupInfo.QuickLinks, true) == 0)
          {
-            string specialFlag = "&source=CEQuicklinksACAD".ToLower();
-            int index = entry.Link.ToLower().IndexOf(specialFlag);
+            string sourceFilter = "&source=CEQuicklinksACAD".ToLower();
+            int index = entry.Link.ToLower().IndexOf(sourceFilter);
             if (index != -1)
             {
-               url = entry.Link.Remove(index, specialFlag.Length);
+               url = entry.Link.Remove(index, sourceFilter.Length);
             }
             else
             {
