@@ -257,8 +257,8 @@ namespace elraRo.Client.SeekIntegration.SeekServiceProxy
 
       private static string ResolveProductUrl(Entry entry)
       {
-         string url = SeekConfiguration.Instance.RootUrl;
-         string result = entry.Link.Insert(url.Length, SeekConfiguration.Instance.ProductApiUrl);
+         string rootUrl = SeekConfiguration.Instance.RootUrl;
+         string result = entry.Link.Insert(rootUrl.Length, SeekConfiguration.Instance.ProductApiUrl);
          return result;
       }
 
