@@ -239,12 +239,12 @@ namespace elraRo.Client.SeekIntegration.SeekServiceProxy
          int index = url.IndexOf(PRODID_PARAMETER, StringComparison.InvariantCultureIgnoreCase);
          if (index >= 0)
          {
-            string strUrl = url.Substring(0, index);
+            string newUrl = url.Substring(0, index);
             if (url.IndexOf('&', index + 1) >= 0)
             {
-               strUrl += url.Substring(url.IndexOf('&', index + 1));
+               newUrl += url.Substring(url.IndexOf('&', index + 1));
             }
-            url = strUrl;
+            url = newUrl;
          }
          return url;
       }
