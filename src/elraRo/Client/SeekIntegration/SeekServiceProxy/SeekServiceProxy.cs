@@ -267,18 +267,18 @@ namespace elraRo.Client.SeekIntegration.SeekServiceProxy
          xmlReader.MoveToContent();
          List<SeekAPIError> errors = ReadErrors(xmlReader.ReadSubtree());
 
-         StringBuilder error = new StringBuilder();
+         StringBuilder errorMessage = new StringBuilder();
          if (errors.Count > 0)
          {
             foreach (SeekAPIError seekAPIError in errors)
             {
-               if(error.Length != 0)
+               if(errorMessage.Length != 0)
                {
-                  error.AppendLine();
+                  errorMessage.AppendLine();
                }
-               error.Append(seekAPIError.Message);
+               errorMessage.Append(seekAPIError.Message);
             }
-            throw new Exception(error.ToString());
+            throw new Exception(errorMessage.ToString());
          }
       }
 
