@@ -12,9 +12,9 @@ namespace Connect.Client.SeekIntegration.ViewModels
     class SeekAdminViewModel
     {
         #region constructor
-        public SeekAdminViewModel(SeekClientProvider p)
+        public SeekAdminViewModel(SeekClientProvider provider)
         {
-            Provider = p;
+            Provider = provider;
         }
         #endregion
 
