@@ -500,7 +500,7 @@ namespace Connect.Client.SeekIntegration.ViewModels
                     return;
                 }
 
-                SearchResponse sr = SeekServiceProxy.SeekServiceProxy.Search(data.Url);
+                SearchResponse searchResponse = SeekServiceProxy.SeekServiceProxy.Search(data.Url);
 
                 if (seekQueryWorker == null || seekQueryWorker.CancellationPending)
                 {
@@ -509,8 +509,8 @@ namespace Connect.Client.SeekIntegration.ViewModels
                 }
 
                 e.Result = new CompletedSeekQueryData(
-                    new ObservableCollectionEx<Entry>(sr.Entries),
-                    sr.TotalResults,
+                    new ObservableCollectionEx<Entry>(searchResponse.Entries),
+                    searchResponse.TotalResults,
                     data.Url, 
                     data.Title, 
                     data.AddToHistory, 
