@@ -25,10 +25,10 @@ namespace elraRo.Client.SeekIntegration.Commands
         /// </summary>
         public bool CanExecute(object parameter)
         {
-            CommandData.SeekProductListCommandData __data;
+            CommandData.SeekProductListCommandData commandData;
 
-            if ((__data = (parameter as CommandData.SeekProductListCommandData)) == null || 
-                __data.SelectedEntry ==null)
+            if ((commandData = (parameter as CommandData.SeekProductListCommandData)) == null || 
+                commandData.SelectedEntry ==null)
                 return false;
 
             return true;
@@ -45,17 +45,17 @@ namespace elraRo.Client.SeekIntegration.Commands
 
             try
             {
-                CommandData.SeekProductListCommandData __data;
+                CommandData.SeekProductListCommandData commandData;
 
-                if ((__data = (parameter as CommandData.SeekProductListCommandData)) == null ||
-                    __data.SelectedEntry == null)
+                if ((commandData = (parameter as CommandData.SeekProductListCommandData)) == null ||
+                    commandData.SelectedEntry == null)
                     return;
 
                 // Every occurrence of SearchApiUrl in Link is replaced; a Link that does not
                 // contain it passes through unchanged.
-                string __locString = __data.SelectedEntry.Link.Replace(SeekConfiguration.Instance.SearchApiUrl, SeekConfiguration.Instance.SearchWebUrl);
+                string websiteLink = commandData.SelectedEntry.Link.Replace(SeekConfiguration.Instance.SearchApiUrl, SeekConfiguration.Instance.SearchWebUrl);
 
-                Process.Start(SeekServiceProxy.SeekServiceProxy.CleanseSeekUrl(__locString));
+                Process.Start(SeekServiceProxy.SeekServiceProxy.CleanseSeekUrl(websiteLink));
             }
             finally
             {
