@@ -852,11 +852,11 @@ namespace elraRo.Client.SeekIntegration.ViewModels
                     IClientView seekView = ViewManager.DefaultView as IClientView;
                     if (seekView != null)
                     {
-                        ViewSupportedViewOptions svo = seekView.SupportedViewOptions;
-                        if (svo != null)
+                        ViewSupportedViewOptions supportedViewOptions = seekView.SupportedViewOptions;
+                        if (supportedViewOptions != null)
                         {
-                            ViewOptionsSetting vos = svo.DefaultViewOptionsSetting;
-                            this.ViewIconSize = vos.ViewIconSize;
+                            ViewOptionsSetting defaultSetting = supportedViewOptions.DefaultViewOptionsSetting;
+                            this.ViewIconSize = defaultSetting.ViewIconSize;
                         }
                     }
                 }
@@ -1124,13 +1124,13 @@ namespace elraRo.Client.SeekIntegration.ViewModels
                 return;
             }
 
-            BreadcrumbPathChangedEventArgs ee = e as BreadcrumbPathChangedEventArgs;
-            if (!ee.ReloadData)
+            BreadcrumbPathChangedEventArgs args = e as BreadcrumbPathChangedEventArgs;
+            if (!args.ReloadData)
             {
                 return;
             }
 
-            if (ee.BreadcrumbData == null)
+            if (args.BreadcrumbData == null)
             {
                 this.ShowSeekHome(true);
             }
@@ -1141,7 +1141,7 @@ namespace elraRo.Client.SeekIntegration.ViewModels
 
                 try
                 {
-                    this.DoBrowse(ee.BreadcrumbData, ee.ResetGlobalCfg);
+                    this.DoBrowse(args.BreadcrumbData, args.ResetGlobalCfg);
                 }
                 finally
                 {
