@@ -27,9 +27,9 @@ namespace elraRo.Client.SeekIntegration.ViewModels
         {
             if (obj == null) return false;
             if (GetType() != obj.GetType()) return false;
-            VirtualFileBreadcrumbData d = obj as VirtualFileBreadcrumbData;
+            VirtualFileBreadcrumbData crumb = obj as VirtualFileBreadcrumbData;
             // Id compares case-insensitively, while Path and DataType must match exactly.
-            if (string.Compare(Id, d.Id, true) != 0 || Path != d.Path || DataType != d.DataType)
+            if (string.Compare(Id, crumb.Id, true) != 0 || Path != crumb.Path || DataType != crumb.DataType)
                 return false;
             return true;
 
