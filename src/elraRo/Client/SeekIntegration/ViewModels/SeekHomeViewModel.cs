@@ -1021,8 +1021,7 @@ namespace elraRo.Client.SeekIntegration.ViewModels
                     return;
                 }
 
-                var result = new CompletedSeekQueryData(new ObservableCollectionEx<Entry>(searchResponse.Entries), searchResponse.TotalResults, data.Url, data.Title, data.AddToHistory, data.ViewType, data.ClearBreadcrumbs, data.BreadcrumbData, data.IsSearch);
-                e.Result = result;
+                e.Result = new CompletedSeekQueryData(new ObservableCollectionEx<Entry>(searchResponse.Entries), searchResponse.TotalResults, data.Url, data.Title, data.AddToHistory, data.ViewType, data.ClearBreadcrumbs, data.BreadcrumbData, data.IsSearch);
             }
             catch (Exception ex)
             {
@@ -1187,8 +1186,7 @@ namespace elraRo.Client.SeekIntegration.ViewModels
                 return;
             }
 
-            var locker = this.Entries.CreateOnCollectionChangedLock();
-            using (locker)
+            using (this.Entries.CreateOnCollectionChangedLock())
             {
                 for (int i = 0; i < this.Entries.Count; i++)
                 {
@@ -1210,8 +1208,7 @@ namespace elraRo.Client.SeekIntegration.ViewModels
                 return;
             }
 
-            var locker = this.Entries.CreateOnCollectionChangedLock();
-            using (locker)
+            using (this.Entries.CreateOnCollectionChangedLock())
             {
                 for (int i = 0; i < this.Entries.Count; i++)
                 {
@@ -1233,8 +1230,7 @@ namespace elraRo.Client.SeekIntegration.ViewModels
                 return;
             }
 
-            var locker = this.Entries.CreateOnCollectionChangedLock();
-            using (locker)
+            using (this.Entries.CreateOnCollectionChangedLock())
             {
                 for (int i = 0; i < this.Entries.Count; i++)
                 {
