@@ -277,20 +277,20 @@ namespace Connect.Client.SeekIntegration.Controls
       // The bound value must be a boxed double; unboxing any other type throws. Only the exact
       // values 16, 32, 50 and 75 get their own image; 60, 100 or 200 all fall through to the 100
       // image.
-      double value2 = (double)value;
-      if (value2.Equals(16.0))
+      double viewIconSize = (double)value;
+      if (viewIconSize.Equals(16.0))
       {
         iconSize = "16";
       }
-      else if (value2.Equals(32.0))
+      else if (viewIconSize.Equals(32.0))
       {
         iconSize = "32";
       }
-      else if (value2.Equals(50.0))
+      else if (viewIconSize.Equals(50.0))
       {
         iconSize = "50";
       }
-      else if (value2.Equals(75.0))
+      else if (viewIconSize.Equals(75.0))
       {
         iconSize = "75";
       }
