@@ -185,26 +185,26 @@ namespace Connect.Client.SeekIntegration.Controls
 
         private Entry GetSelectedEntry(DependencyObject dep)
         {
-            Entry oBentry = null;
+            Entry entry = null;
             while (dep != null)
             {
                 DataGridRow row = dep as DataGridRow;
                 if (row != null && row.DataContext is Entry)
                 {
-                    oBentry = row.DataContext as Entry;
+                    entry = row.DataContext as Entry;
                     break;
                 }
                 //Thumbnail 
                 ContentPresenter cellContent = dep as ContentPresenter;
                 if (cellContent != null && cellContent.DataContext is Entry)
                 {
-                    oBentry = cellContent.DataContext as Entry;
+                    entry = cellContent.DataContext as Entry;
                     break;
                 }
                 dep = VisualTreeHelper.GetParent(dep);
             }
 
-            return oBentry;
+            return entry;
         }
 
         private DataGridRow DependencyDataGridRow(DependencyObject dep)
