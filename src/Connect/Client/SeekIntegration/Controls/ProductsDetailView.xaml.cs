@@ -187,17 +187,17 @@ namespace Connect.Client.SeekIntegration.Controls
             Entry selectedEntry = null;
             while (dep != null)
             {
-                DataGridRow r = dep as DataGridRow;
-                if (r != null && r.DataContext is Entry)
+                DataGridRow dataGridRow = dep as DataGridRow;
+                if (dataGridRow != null && dataGridRow.DataContext is Entry)
                 {
-                    selectedEntry = r.DataContext as Entry;
+                    selectedEntry = dataGridRow.DataContext as Entry;
                     break;
                 }
 
-                ContentPresenter p = dep as ContentPresenter;
-                if (p != null && p.DataContext is Entry)
+                ContentPresenter contentPresenter = dep as ContentPresenter;
+                if (contentPresenter != null && contentPresenter.DataContext is Entry)
                 {
-                    selectedEntry = p.DataContext as Entry;
+                    selectedEntry = contentPresenter.DataContext as Entry;
                     break;
                 }
                 dep = VisualTreeHelper.GetParent(dep);
