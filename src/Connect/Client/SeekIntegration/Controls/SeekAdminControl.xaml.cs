@@ -30,10 +30,10 @@ namespace Connect.Client.SeekIntegration.Controls {
 		private Dispatcher m_dispatcher;
 		private bool m_isFirstInit = true;
 
-		public SeekAdminControl(SeekClientProvider p) {
-			m_Seek = new SeekAdminViewModel(p);
+		public SeekAdminControl(SeekClientProvider provider) {
+			m_Seek = new SeekAdminViewModel(provider);
 			Loaded += new RoutedEventHandler(SeekAdminControl_Loaded);
-			DataContext = p;
+			DataContext = provider;
 
 			InitializeComponent();
 
@@ -147,14 +147,14 @@ namespace Connect.Client.SeekIntegration.Controls {
 
 				var source = PresentationSource.FromVisual(button) as HwndSource;
 
-				System.Windows.Forms.IWin32Window w = new OldWindow(source.Handle);
+				System.Windows.Forms.IWin32Window ownerWindow = new OldWindow(source.Handle);
 
 				dialog.Description = Connect.Client.SeekIntegration.Resources.Resources.SelectDownloadLocation;
 				dialog.RootFolder = Environment.SpecialFolder.Desktop;
 				dialog.ShowNewFolderButton = true;
 				dialog.SelectedPath = selectedStr;
 
-				System.Windows.Forms.DialogResult result = dialog.ShowDialog(w);
+				System.Windows.Forms.DialogResult result = dialog.ShowDialog(ownerWindow);
 
 				if (result == System.Windows.Forms.DialogResult.OK) {
 					string newStr = (dialog.SelectedPath == null) ? string.Empty : dialog.SelectedPath;
