@@ -16,10 +16,10 @@ namespace Connect.Client.SeekIntegration.Controls
             try
             {
                 string manufacturer = (string)values[0];
-                double certificationThreshold = (double)values[1];
+                double viewIconSize = (double)values[1];
 
 
-                if (!string.IsNullOrEmpty(manufacturer) && certificationThreshold >= 75)
+                if (!string.IsNullOrEmpty(manufacturer) && viewIconSize >= 75)
                 {
                     visibility = Visibility.Visible;
                 }
