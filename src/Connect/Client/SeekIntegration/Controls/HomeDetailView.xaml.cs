@@ -213,10 +213,7 @@ namespace Connect.Client.SeekIntegration.Controls
             {
                 dep = VisualTreeHelper.GetParent(dep);
             }
-            if (dep != null)
-                return dep as DataGridRow;
-            else
-                return null;
+            return dep as DataGridRow;
         }
 
         private void MainDataGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -289,10 +286,7 @@ namespace Connect.Client.SeekIntegration.Controls
             {
                 dep = VisualTreeHelper.GetParent(dep);
             }
-            if (dep != null)
-                return dep as DataGridCell;
-            else
-                return null;
+            return dep as DataGridCell;
         }
 
         private void MainDataGrid_Sorting(object sender, DataGridSortingEventArgs e)

@@ -225,11 +225,7 @@ namespace Connect.Client.SeekIntegration.Controls
       {
         dep = System.Windows.Media.VisualTreeHelper.GetParent(dep);
       }
-      if (null != dep)
-      {
-        return dep as System.Windows.Controls.ListBoxItem;
-      }
-      return null;
+      return dep as System.Windows.Controls.ListBoxItem;
     }
     public string ViewName
     {

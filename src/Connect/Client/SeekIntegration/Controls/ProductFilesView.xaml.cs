@@ -141,11 +141,7 @@ namespace Connect.Client.SeekIntegration.Controls
             {
                 dep = VisualTreeHelper.GetParent(dep);
             }
-            if (null != dep)
-            {
-                return dep as ListBoxItem;
-            }
-            return null;
+            return dep as ListBoxItem;
         }
         #endregion
     }

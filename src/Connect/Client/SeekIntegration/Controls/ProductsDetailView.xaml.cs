@@ -175,11 +175,7 @@ namespace Connect.Client.SeekIntegration.Controls
             {
                 dep = VisualTreeHelper.GetParent(dep);
             }
-            if (null != dep)
-            {
-                return dep as DataGridRow;
-            }
-            return null;
+            return dep as DataGridRow;
         }
 
         private Entry GetSelectedEntry(DependencyObject dep)
@@ -357,11 +353,7 @@ namespace Connect.Client.SeekIntegration.Controls
             {
                 dep = VisualTreeHelper.GetParent(dep);
             }
-            if (null != dep)
-            {
-                return dep as DataGridCell;
-            }
-            return null;
+            return dep as DataGridCell;
         }
 
         private void SeekProductContextMenu_Click(object sender, RoutedEventArgs e)

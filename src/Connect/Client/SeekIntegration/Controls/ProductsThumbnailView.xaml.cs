@@ -328,11 +328,7 @@ namespace Connect.Client.SeekIntegration.Controls
             {
                 dep = System.Windows.Media.VisualTreeHelper.GetParent(dep);
             }
-            if (dep != null)
-            {
-                return dep as ListBoxItem;
-            }
-            return null;
+            return dep as ListBoxItem;
         }
         #endregion
 
