@@ -17,8 +17,6 @@ using Connect.Client.SeekIntegration.Utils;
 using Connect.Client.SeekIntegration.ViewModels;
 using Connect.Client.Utilities;
 using System;
-using System.CodeDom.Compiler;
-using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -2,7 +2,6 @@
  * Value converter that collapses an element when its bound value is a null or empty string and
  * shows it otherwise.
  */
-using System.Diagnostics.CodeAnalysis;
 using System;
 using System.Windows;
 using System.Windows.Controls;
