@@ -386,8 +386,7 @@ namespace Connect.Client.SeekIntegration.Controls
                 styleKey = "ExtraSmall" + styleKey;
             }
 
-            DataTemplate tempTemplate = container is FrameworkElement ? (container as FrameworkElement).FindResource(styleKey) as DataTemplate : base.SelectTemplate(item, container);
-            return tempTemplate;
+            return container is FrameworkElement ? (container as FrameworkElement).FindResource(styleKey) as DataTemplate : base.SelectTemplate(item, container);
         }
     }
 

@@ -82,8 +82,7 @@ namespace Connect.Client.SeekIntegration.Controls {
 			SetDisplayVisibility();
 
 			Exception exception;
-			var source = ImageUtil.CreateImageFromBitmap(m_Seek.Icon_16, out exception);
-			ContentProviderImage.Source = source;
+			ContentProviderImage.Source = ImageUtil.CreateImageFromBitmap(m_Seek.Icon_16, out exception);
 
 			var bw = new LocaleAwareBackgroundWorker {WorkerSupportsCancellation = false};
 			bw.DoWork += ErrorCheckingAsync_Internal;
