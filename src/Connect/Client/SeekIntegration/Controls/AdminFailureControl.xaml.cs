@@ -23,10 +23,10 @@ namespace Connect.Client.SeekIntegration.Controls
             m_dispatcher = Dispatcher.CurrentDispatcher;
             InitializeComponent();
             m_connectingText = Connect.Client.SeekIntegration.Resources.Resources.Connecting;
-            this.Loaded += new RoutedEventHandler(ManagedProviderConnectionFailureControl_Loaded);
+            this.Loaded += new RoutedEventHandler(AdminFailureControl_Loaded);
         }
 
-        private void ManagedProviderConnectionFailureControl_Loaded(object sender, RoutedEventArgs e)
+        private void AdminFailureControl_Loaded(object sender, RoutedEventArgs e)
         {
             RetryButton.Visibility = (m_retryFunc == null) ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
             if (m_enterConnectingMode)
