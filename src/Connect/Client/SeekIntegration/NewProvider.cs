@@ -25,7 +25,7 @@ namespace Connect.Client.SeekIntegration
     public class NewProvider : IProvider
     {
         private IContentExplorerProviderApplication _caApp;
-        private SeekClientProvider p;
+        private SeekClientProvider _clientProvider;
         private IViewOptionsView vo;         // generic View options, for tabs other than product tab)
         /// <summary>
         /// Swapped between vo and null by ViewTypeChangedEventHandler, and starts as vo after Init.
@@ -47,15 +47,15 @@ namespace Connect.Client.SeekIntegration
         /// Relays only the search text and searching state from the client provider; other
         /// properties are ignored here.
         /// </summary>
-        private void p_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void ClientProvider_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             switch (e.PropertyName)
             {
                 case SeekClientProvider.LastSearchStringPropertyName:
-                    LastSearchString = p.LastSearchString;
+                    LastSearchString = _clientProvider.LastSearchString;
                     break;
                 case SeekClientProvider.SearchingPropertyName:
-                    IsSearching = p.Searching;
+                    IsSearching = _clientProvider.Searching;
                     break;
             }
         }
@@ -66,7 +66,7 @@ namespace Connect.Client.SeekIntegration
 
         public System.Windows.Media.ImageSource ProviderIcon
         {
-            get { return p.ImageSource; }
+            get { return _clientProvider.ImageSource; }
         }
 
         #region initial healthcheck
@@ -92,12 +92,12 @@ namespace Connect.Client.SeekIntegration
             // subscribed, since that getter reads through the provider's breadcrumb navigator.
             _caApp = app;
             DownloadUtils.SettingsManager = app.SettingsManager;
-            p = new SeekClientProvider("SEEK", app);
-            rv = new SeekUI(p);
-            cv = new SeekProviderConfigView(p);
-            p.PropertyChanged += p_PropertyChanged;
-            vo = new NewProviderViewOptionsView(p);
-            sv = new NewProviderStatusView(p);
+            _clientProvider = new SeekClientProvider("SEEK", app);
+            rv = new SeekUI(_clientProvider);
+            cv = new SeekProviderConfigView(_clientProvider);
+            _clientProvider.PropertyChanged += ClientProvider_PropertyChanged;
+            vo = new NewProviderViewOptionsView(_clientProvider);
+            sv = new NewProviderStatusView(_clientProvider);
             currentVO = vo;
             ViewManager.ViewTypeChanged += ViewTypeChangedEventHandler;
             this.Breadcrumbs.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(Breadcrumbs_CollectionChanged);
@@ -120,30 +120,31 @@ namespace Connect.Client.SeekIntegration
         // unhook events etc
         public void Uninitialize()
         {
-            // Handlers are removed before p is cleared, because reading Breadcrumbs goes through
-            // p. After this, members that use p cannot be used until Init runs again.
-            p.PropertyChanged -= p_PropertyChanged;
+            // Handlers are removed before _clientProvider is cleared, because reading Breadcrumbs
+            // goes through _clientProvider. After this, members that use _clientProvider cannot be
+            // used until Init runs again.
+            _clientProvider.PropertyChanged -= ClientProvider_PropertyChanged;
             ViewManager.ViewTypeChanged -= ViewTypeChangedEventHandler;
             this.Breadcrumbs.CollectionChanged -= Breadcrumbs_CollectionChanged;
-            p.Dispose();
-            p = null;
+            _clientProvider.Dispose();
+            _clientProvider = null;
         }
 
         public void DoSearch(string searchString)
         {
-            p.DoSearch(searchString, false);
+            _clientProvider.DoSearch(searchString, false);
         }
 
         public void CancelSearch()
         {
-            p.CancelSearch();
+            _clientProvider.CancelSearch();
         }
 
         public void NavigateToRoot()
         {
             // Unlike DoSearch, which passes false, root navigation asks the client provider to
             // reset its global configuration.
-            p.DoTopLevelFolderSearch(true);
+            _clientProvider.DoTopLevelFolderSearch(true);
         }
 
         public bool IsSearching
@@ -164,7 +165,7 @@ namespace Connect.Client.SeekIntegration
         {
             // The getter reads straight from the client provider, so the setter keeps no value and
             // only raises the notification.
-            get { return p.LastSearchString; }
+            get { return _clientProvider.LastSearchString; }
             private set
             {
                 if (PropertyChanged != null)
@@ -176,12 +177,12 @@ namespace Connect.Client.SeekIntegration
 
         public IEntity ConvertToEntity(object providerObject)
         {
-            return p.ConvertToEntity(providerObject);
+            return _clientProvider.ConvertToEntity(providerObject);
         }
 
         public void PhysicalizeEntity(IEntity entity, out bool wasCancelled)
         {
-            p.PhysicalizeEntity(entity, out wasCancelled);
+            _clientProvider.PhysicalizeEntity(entity, out wasCancelled);
         }
 
         #region views
@@ -210,14 +211,14 @@ namespace Connect.Client.SeekIntegration
         // for now off the breadcrumbnavigator since it implements INotifyCollectionChanged
         public ObservableCollection<IBreadcrumb> Breadcrumbs
         {
-            get { return p.BreadcrumbNavigator.BreadcrumbCollection; } // class implements INotify... since the breadcrumbnavigator has it -cast
+            get { return _clientProvider.BreadcrumbNavigator.BreadcrumbCollection; } // class implements INotify... since the breadcrumbnavigator has it -cast
         }
 
         // implement a functin to use a breadcrumb in the list to navigate to
         public void NavigateTo(IBreadcrumb bc)
         {
             // A breadcrumb that is not a BreadcrumbData is passed on as null.
-            p.BreadcrumbNavigator.Current = bc as BreadcrumbData;
+            _clientProvider.BreadcrumbNavigator.Current = bc as BreadcrumbData;
         }
 
         public IStatusView StatusView
@@ -255,7 +256,7 @@ namespace Connect.Client.SeekIntegration
             if (!m_completedFirstActivation)
             {
                 m_completedFirstActivation = true;
-                p.Activate();
+                _clientProvider.Activate();
             }
         }
         #endregion
