@@ -11,15 +11,15 @@ namespace Connect.Client.SeekIntegration
     // This is the custom control shown in the provider folder in the Tabbed Browser (left navigation pane) when the proivder is expanded - its the bucket for all the child folders node (Browsable, statistics)
     internal class SeekProviderConfigView : IConfigurationView
     {
-        SeekClientProvider _p;
-        internal SeekProviderConfigView(SeekClientProvider p)
+        SeekClientProvider _provider;
+        internal SeekProviderConfigView(SeekClientProvider provider)
         {
-            _p = p;
+            _provider = provider;
         }
         #region IConfigView
         public Control Control
         {
-            get { return new SeekAdminControl(_p); }
+            get { return new SeekAdminControl(_provider); }
         }
 
         public void ApplyChanges()

@@ -9,15 +9,15 @@ namespace Connect.Client.SeekIntegration
 {
     public class SeekUI : IResultsView
     {
-        private SeekClientProvider p;
-        public SeekUI(SeekClientProvider pr)
+        private SeekClientProvider _provider;
+        public SeekUI(SeekClientProvider provider)
         {
-            p = pr;
+            _provider = provider;
         }
         #region results view
         public Control Control
         {
-            get { return p.GetClientControl(); }
+            get { return _provider.GetClientControl(); }
         }
         #endregion
     }
