@@ -168,11 +168,11 @@ namespace Connect.Client.SeekIntegration.Utils
             if (files == null)
                 return null;
             List<Link> supportedFiles = new List<Link>();
-            foreach (Link l in files)
+            foreach (Link file in files)
             {
-                if (SeekConfiguration.Instance.SupportedFileTypes.Contains(l.Type.ToLower()))
+                if (SeekConfiguration.Instance.SupportedFileTypes.Contains(file.Type.ToLower()))
                 {
-                    supportedFiles.Add(l);
+                    supportedFiles.Add(file);
                 }
             }
             return supportedFiles;
@@ -248,11 +248,11 @@ namespace Connect.Client.SeekIntegration.Utils
                     if ((cfg.Properties != null) && (cfg.Properties.Length > 0))
                     {
                         string propkey = SeekConfigPropertyValue("GlobalConfigFile_FileDownloadLocationKey");
-                        foreach (SeekGlobalConfigurationProperty p in cfg.Properties)
+                        foreach (SeekGlobalConfigurationProperty property in cfg.Properties)
                         {
-                            if ((String.Compare(propkey, p.Name, true) == 0) && !String.IsNullOrEmpty(p.Value))
+                            if ((String.Compare(propkey, property.Name, true) == 0) && !String.IsNullOrEmpty(property.Value))
                             {
-                                defaultLocation = new DirectoryInfo(ExpandEnvironmentVariables(p.Value));
+                                defaultLocation = new DirectoryInfo(ExpandEnvironmentVariables(property.Value));
                                 if (!defaultLocation.Exists)
                                     defaultLocation.Create();
                                 break;
