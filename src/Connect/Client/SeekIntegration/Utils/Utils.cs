@@ -224,9 +224,8 @@ namespace Connect.Client.SeekIntegration.Utils
 
             if (!config.Exists)
             {
-                string defaultFileDownloadLocationPropertyValue = "DefaultFileDownloadLocation";
                 if (!WriteSeekGlobalConfigurationFile(config,
-                                                      SeekConfigPropertyValue(defaultFileDownloadLocationPropertyValue)))
+                                                      SeekConfigPropertyValue("DefaultFileDownloadLocation")))
                     return defaultLocation;
             }
 
@@ -291,12 +290,12 @@ namespace Connect.Client.SeekIntegration.Utils
         internal static FileInfo SeekGlobalConfigurationFile()
         {
             //property must exist. see SeekConfiguration object. 
-            string seekConfigurationFileLocation = "GlobalConfigFile";
+            string globalConfigFileKey = "GlobalConfigFile";
             FileInfo cfgFile = null;
             try
             {
                 cfgFile = new FileInfo(
-                    SeekConfigPropertyValue(seekConfigurationFileLocation));
+                    SeekConfigPropertyValue(globalConfigFileKey));
             }
             catch (System.Exception) { /* In the case the path is invalid*/ }
             return cfgFile;
