@@ -15,8 +15,7 @@ namespace Connect.Client.SeekIntegration.Utils
         public static bool IsInternetAccessible()
         {
             ConnectionStatusEnum status = new ConnectionStatusEnum();
-            bool result = InternetGetConnectedState(ref status, 0);
-            return result;
+            return InternetGetConnectedState(ref status, 0);
         }
 
         /// <summary>

@@ -271,8 +271,7 @@ namespace Connect.Client.SeekIntegration.Utils
         {
             string configPropValue = SeekConfiguration.Instance.GetPropertyValue(propKey);
 
-            string translatedValue = ExpandEnvironmentVariables(configPropValue);
-            return translatedValue;
+            return ExpandEnvironmentVariables(configPropValue);
         }
 
         private static string ExpandEnvironmentVariables(string path)
