@@ -540,8 +540,8 @@ namespace Connect.Client.SeekIntegration
         public void PhysicalizeEntity(IEntity entity, out bool wasCancelled)
         {
             wasCancelled = false;
-            var o = new Entity(entity);
-            string downloadPath = o.GetPropertyStringValue(SystemPropertyNames.FileSystemFullPath);
+            var fileEntity = new Entity(entity);
+            string downloadPath = fileEntity.GetPropertyStringValue(SystemPropertyNames.FileSystemFullPath);
             if (File.Exists(downloadPath))
             {
                 return;
@@ -549,7 +549,7 @@ namespace Connect.Client.SeekIntegration
             if (!Directory.Exists(Path.GetDirectoryName(downloadPath)))
                 Directory.CreateDirectory(Path.GetDirectoryName(downloadPath));
 
-            FileDownloadDialog downloadForm = new FileDownloadDialog(o.GetPropertyStringValue("seek.href"), downloadPath, o.GetPropertyStringValue("seek.thumbnail"));
+            FileDownloadDialog downloadForm = new FileDownloadDialog(fileEntity.GetPropertyStringValue("seek.href"), downloadPath, fileEntity.GetPropertyStringValue("seek.thumbnail"));
             downloadForm.ShowDialog();
             
             // A cancelled download only sets wasCancelled, and a failure recorded by the dialog is
