@@ -510,14 +510,14 @@ namespace Connect.Client.SeekIntegration
                 ));
 
                 propList.Add(new Property(
-                    "seek.thumbnail",
+                    Properties.ThumbnailProperty,
                     accessObject.ThumbnailFile
                 ));
 
                 #region PrivateNames
 
                 propList.Add(new Property(
-                    "seek.href",
+                    Properties.HrefProperty,
                     accessObject.Href
                     ));
 
@@ -549,7 +549,7 @@ namespace Connect.Client.SeekIntegration
             if (!Directory.Exists(Path.GetDirectoryName(downloadPath)))
                 Directory.CreateDirectory(Path.GetDirectoryName(downloadPath));
 
-            FileDownloadDialog downloadForm = new FileDownloadDialog(fileEntity.GetPropertyStringValue("seek.href"), downloadPath, fileEntity.GetPropertyStringValue("seek.thumbnail"));
+            FileDownloadDialog downloadForm = new FileDownloadDialog(fileEntity.GetPropertyStringValue(Properties.HrefProperty), downloadPath, fileEntity.GetPropertyStringValue(Properties.ThumbnailProperty));
             downloadForm.ShowDialog();
             
             // A cancelled download only sets wasCancelled, and a failure recorded by the dialog is
