@@ -507,29 +507,29 @@ namespace elraRo.Client.SeekIntegration.Currency
             watch.Start();
 
             // Check internet connectivity
-            Connectivity.Request.VDrive.Request.IsInternetAccessibleRequest req2 = new Connectivity.Request.VDrive.Request.IsInternetAccessibleRequest();
-            Connectivity.Request.VDrive.VDriveRequestManager.Instance.Execute(req2);
-            Exception ex0 = null;
+            Connectivity.Request.VDrive.Request.IsInternetAccessibleRequest req = new Connectivity.Request.VDrive.Request.IsInternetAccessibleRequest();
+            Connectivity.Request.VDrive.VDriveRequestManager.Instance.Execute(req);
+            Exception connectionException = null;
 
-            bool connected = req2.Result;
+            bool connected = req.Result;
             if (connected)
             {
                 // Check Seek server connectivity
-                Exception ex1 = PingSeekUri(WebsiteUrl);
+                Exception pingException = PingSeekUri(WebsiteUrl);
 
-                ex0=ex1;
-                connected = (ex1 == null);
+                connectionException=pingException;
+                connected = (pingException == null);
              }
             else
             {
-                ex0 = new Exception("Internet connection is disabled or not available.");
+                connectionException = new Exception("Internet connection is disabled or not available.");
             }
 
             InitialPingCompleted = true;
 
             IsConnecting = false;
             ConnectionStatus = connected ? ConnectionStatus.Online : ConnectionStatus.Offline;
-            ConnectionException = ex0;
+            ConnectionException = connectionException;
             ConnectionSourceLocated = connected; // No HTTP response received otherwise
 
             watch.Stop();
@@ -537,7 +537,7 @@ namespace elraRo.Client.SeekIntegration.Currency
             int elapsed = ((watch.ElapsedMilliseconds > int.MaxValue) ?
                 int.MaxValue : System.Convert.ToInt32(watch.ElapsedMilliseconds));
 
-            return new ContentProviderPingResult(connected, ex0, this, elapsed);
+            return new ContentProviderPingResult(connected, connectionException, this, elapsed);
         }
 
         /// <summary>
@@ -631,26 +631,26 @@ namespace elraRo.Client.SeekIntegration.Currency
             }
 
             Uri httpSite = tag.HttpSite;
-            Exception ex0 = e;
+            Exception connectionException = e;
             bool connected = ireq.Result;
             if (connected)
             {
-                ex0=PingSeekUri(httpSite);
-                connected = (ex0 == null);
+                connectionException=PingSeekUri(httpSite);
+                connected = (connectionException == null);
             }
             else
             {
-                ex0 = new Exception("Internet connection is disabled or not available.");
+                connectionException = new Exception("Internet connection is disabled or not available.");
             }
 
             provider.ConnectionStatus = connected ? ConnectionStatus.Online : ConnectionStatus.Offline;
             provider.IsConnecting = false;
-            provider.ConnectionException = ex0;
+            provider.ConnectionException = connectionException;
             provider.ConnectionSourceLocated = connected; // No HTTP response received otherwise
             provider.InitialPingCompleted = true;
 
             int elapsedMillSecs = (int)(DateTime.UtcNow - tag.StartDate).TotalMilliseconds;
-            ContentProviderPingResult r = new ContentProviderPingResult(connected, ex0, provider, elapsedMillSecs);
+            ContentProviderPingResult r = new ContentProviderPingResult(connected, connectionException, provider, elapsedMillSecs);
             if (tag.Action != null)
             {
                 tag.Action(r);
