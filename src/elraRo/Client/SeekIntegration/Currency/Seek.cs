@@ -812,18 +812,18 @@ namespace elraRo.Client.SeekIntegration.Currency
 
                         using (XmlNodeReader reader = new XmlNodeReader(xmlDoc.DocumentElement))
                         {
-                            XmlSerializer x = new XmlSerializer(typeof(SeekGlobalConfiguration));
-                            cfg = x.Deserialize(reader) as SeekGlobalConfiguration;
+                            XmlSerializer serializer = new XmlSerializer(typeof(SeekGlobalConfiguration));
+                            cfg = serializer.Deserialize(reader) as SeekGlobalConfiguration;
                         }
 
                         if (cfg != null && cfg.Properties != null && cfg.Properties.Length > 0)
                         {
                             string searchLocKey = SeekConfigPropertyValue("GlobalConfigFile_FileDownloadLocationKey");
-                            foreach (SeekGlobalConfigurationProperty p in cfg.Properties)
+                            foreach (SeekGlobalConfigurationProperty property in cfg.Properties)
                             {
-                                if (string.Compare(searchLocKey, p.Name, true) == 0)
+                                if (string.Compare(searchLocKey, property.Name, true) == 0)
                                 {
-                                    m_FileDownloadLocation = new DirectoryInfo(ExpandEnvironmentVariables(p.Value));
+                                    m_FileDownloadLocation = new DirectoryInfo(ExpandEnvironmentVariables(property.Value));
                                     if (!m_FileDownloadLocation.Exists) { m_FileDownloadLocation.Create(); }
 
                                     if (watchFolderOnDefaultCreation)
@@ -898,19 +898,19 @@ namespace elraRo.Client.SeekIntegration.Currency
         /// <returns></returns>
         private static string ExpandEnvironmentVariables(string path)
         {
-            string sV = Environment.ExpandEnvironmentVariables(string.IsNullOrEmpty(path) ? string.Empty : path);
+            string expandedPath = Environment.ExpandEnvironmentVariables(string.IsNullOrEmpty(path) ? string.Empty : path);
 
             // If there are pieces of the path that are special folder %'s
-            if (sV.Contains('%'))
+            if (expandedPath.Contains('%'))
             {
                 foreach (Environment.SpecialFolder sf in Enum.GetValues(typeof(Environment.SpecialFolder)))
                 {
-                    sV = sV.Replace("%" + sf.ToString() + "%", Environment.GetFolderPath(sf));
-                    if (!sV.Contains('%')) { break; }
+                    expandedPath = expandedPath.Replace("%" + sf.ToString() + "%", Environment.GetFolderPath(sf));
+                    if (!expandedPath.Contains('%')) { break; }
                 }
             }
 
-            return sV;
+            return expandedPath;
         }
         /// <summary>
         /// Clone or make a copy of this content provider
@@ -1001,10 +1001,10 @@ namespace elraRo.Client.SeekIntegration.Currency
                 cfg.Properties[0].Name = SeekConfigPropertyValue("GlobalConfigFile_FileDownloadLocationKey");
                 cfg.Properties[0].Value = seekDownloadLocationPropertyValue;
 
-                XmlSerializer x = new XmlSerializer(cfg.GetType());
+                XmlSerializer serializer = new XmlSerializer(cfg.GetType());
                 using (TextWriter tw = new StreamWriter(cfgFile.FullName))
                 {
-                    x.Serialize(tw, cfg);
+                    serializer.Serialize(tw, cfg);
                 }
             }
             catch (Exception)
