@@ -258,8 +258,7 @@ namespace elraRo.Client.SeekIntegration
 
         private List<ICommand> CreateCommandList()
         {
-            List<ICommand> commands = new List<ICommand>();
-            return commands;
+            return new List<ICommand>();
         }
 
         /// <summary>

@@ -279,8 +279,7 @@ namespace elraRo.Client.SeekIntegration.Currency
         /// <returns>The list of valid content provider containers, else null if failed</returns>
         public List<IContentProviderContainer> GetContentProviderChildContainers()
         {
-            List<IContentProviderContainer> containers = new List<IContentProviderContainer>();
-            return containers;
+            return new List<IContentProviderContainer>();
         }
 
         /// <summary>
@@ -887,8 +886,7 @@ namespace elraRo.Client.SeekIntegration.Currency
         private static string SeekConfigPropertyValue(string propKey)
         {
             string propVal = SeekConfiguration.Instance.GetPropertyValue(propKey);
-            string val = ExpandEnvironmentVariables(propVal);
-            return val;
+            return ExpandEnvironmentVariables(propVal);
         }
 
         /// <summary>
