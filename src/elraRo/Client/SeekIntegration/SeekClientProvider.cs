@@ -433,7 +433,7 @@ namespace elraRo.Client.SeekIntegration
             return false;
         }
 
-        public bool DownloadObject(ProviderObject p)
+        public bool DownloadObject(ProviderObject providerObject)
         {
             throw new NotImplementedException();
         }
