@@ -30,9 +30,9 @@ namespace elraRo.Client.SeekIntegration.Utils
         {
             get
             {
-                IContentProvider _contentProvider = ContentProviderViewModel.ViewModel.Instance.GetContentProviderInAdminListById("Seek");
+                IContentProvider contentProvider = ContentProviderViewModel.ViewModel.Instance.GetContentProviderInAdminListById("Seek");
                 
-                Seek localContentProvider = _contentProvider as Seek;
+                Seek localContentProvider = contentProvider as Seek;
                 if (localContentProvider != null && localContentProvider.DownloadPath != null && !String.IsNullOrEmpty(localContentProvider.DownloadPath.ToString()))                
                     return localContentProvider.DownloadPath.ToString();
                 return DEFAULT_DOWNLOAD_PATH;                         
