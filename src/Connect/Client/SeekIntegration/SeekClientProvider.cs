@@ -28,7 +28,6 @@ using Connect.Client.ClientFramework.Currency.Consts;
 using Connect.Client.ClientFramework.Currency.Entities;
 using Connect.Client.ClientFramework.Currency.Interfaces;
 using Connect.Client.SeekIntegration.Configuration;
-using System.Security.Cryptography.X509Certificates;
 using Connect.Client.Utilities.Windows;
 using Connect.Client.ProviderFramework;
 using Connect.Client.ProviderFramework.Currency.FrameworkInterfaces;

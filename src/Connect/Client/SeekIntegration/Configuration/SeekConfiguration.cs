@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Configuration;
 using System.Diagnostics;
 using System.Linq;
-using System.Security.Cryptography;
 
 namespace Connect.Client.SeekIntegration.Configuration
 {

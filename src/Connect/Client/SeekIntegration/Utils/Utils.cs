@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using System.Windows.Controls;
 using Connect.Client.ClientContract;
 using Connect.Client.Utilities;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.ComponentModel;
-using System.Windows.Markup;
 using System.Windows.Controls;
 
 using Connect.Client.SeekIntegration.SeekServiceProxy.Objects;
