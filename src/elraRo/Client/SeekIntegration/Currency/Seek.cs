@@ -658,9 +658,9 @@ namespace elraRo.Client.SeekIntegration.Currency
 
         public class PingSeekTag
         {
-            internal PingSeekTag(IContentProvider vdriveCProv, Action<ContentProviderPingResult> pingResultAction, Uri httpSite, DateTime startDate)
+            internal PingSeekTag(IContentProvider contentProvider, Action<ContentProviderPingResult> pingResultAction, Uri httpSite, DateTime startDate)
             {
-                ContentProvider = vdriveCProv;
+                ContentProvider = contentProvider;
                 Action = pingResultAction;
                 HttpSite = httpSite;
                 StartDate = startDate;
