@@ -17,7 +17,7 @@ namespace elraRo.Client.SeekIntegration
             return false;
         }
         
-        [System.Configuration.ConfigurationPropertyAttribute("Title", IsRequired=true, IsKey=true, IsDefaultCollection=false)]
+        [System.Configuration.ConfigurationPropertyAttribute(TitlePropertyName, IsRequired=true, IsKey=true, IsDefaultCollection=false)]
         [System.CodeDom.Compiler.GeneratedCodeAttribute("ConfigurationSectionDesigner.CsdFileGenerator", "1.6.1.0")]
         [Description("The Title.")]
         public string Title {
@@ -29,7 +29,7 @@ namespace elraRo.Client.SeekIntegration
             }
         }
         
-        [System.Configuration.ConfigurationPropertyAttribute("Link", IsRequired=false, IsKey=false, IsDefaultCollection=false)]
+        [System.Configuration.ConfigurationPropertyAttribute(LinkPropertyName, IsRequired=false, IsKey=false, IsDefaultCollection=false)]
         [System.CodeDom.Compiler.GeneratedCodeAttribute("ConfigurationSectionDesigner.CsdFileGenerator", "1.6.1.0")]
         [Description("The Link.")]
         public string Link {

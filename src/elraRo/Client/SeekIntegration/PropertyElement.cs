@@ -19,7 +19,7 @@ namespace elraRo.Client.SeekIntegration
         
         [System.CodeDom.Compiler.GeneratedCodeAttribute("ConfigurationSectionDesigner.CsdFileGenerator", "1.6.1.0")]
         [Description("The Key.")]
-        [System.Configuration.ConfigurationPropertyAttribute("Key", IsRequired=true, IsKey=true, IsDefaultCollection=false)]
+        [System.Configuration.ConfigurationPropertyAttribute(KeyPropertyName, IsRequired=true, IsKey=true, IsDefaultCollection=false)]
         public string Key {
             get {
                 return ((string)(this[KeyPropertyName]));
@@ -29,7 +29,7 @@ namespace elraRo.Client.SeekIntegration
             }
         }
         
-        [System.Configuration.ConfigurationPropertyAttribute("Value", IsRequired=false, IsKey=false, IsDefaultCollection=false)]
+        [System.Configuration.ConfigurationPropertyAttribute(ValuePropertyName, IsRequired=false, IsKey=false, IsDefaultCollection=false)]
         [System.CodeDom.Compiler.GeneratedCodeAttribute("ConfigurationSectionDesigner.CsdFileGenerator", "1.6.1.0")]
         [Description("The Value.")]
         public string Value {
