@@ -119,9 +119,9 @@ namespace elraRo.Client.SeekIntegration.Controls
                 // message are kept mutually exclusive.
                 if (m_filesView.DataContext != null && m_filesView.DataContext is SeekFileViewModel)
                 {
-                    SeekFileViewModel _viewModel = m_filesView.DataContext as SeekFileViewModel;
-                    m_viewModel.TotalHits = (_viewModel.CurrentLinks != null) ? _viewModel.CurrentLinks.Count : 0;
-                    m_filesView.NoFilesTextBlock.Visibility = (_viewModel.CurrentLinks != null && _viewModel.CurrentLinks.Count > 0) ? Visibility.Hidden : Visibility.Visible;
+                    SeekFileViewModel fileViewModel = m_filesView.DataContext as SeekFileViewModel;
+                    m_viewModel.TotalHits = (fileViewModel.CurrentLinks != null) ? fileViewModel.CurrentLinks.Count : 0;
+                    m_filesView.NoFilesTextBlock.Visibility = (fileViewModel.CurrentLinks != null && fileViewModel.CurrentLinks.Count > 0) ? Visibility.Hidden : Visibility.Visible;
                     m_filesView.MainListBox.Visibility = m_filesView.NoFilesTextBlock.Visibility == Visibility.Hidden ?
                             Visibility.Visible : Visibility.Hidden;
                 }
