@@ -84,11 +84,11 @@ namespace elraRo.Client.SeekIntegration.Controls {
         }
 
         private Link GetSelectedLink(DependencyObject obj) {
-            ListBoxItem ListBoxItem = DependencyListBoxItem(obj);
-            if (ListBoxItem == null || !ListBoxItem.HasContent || ListBoxItem.Content == null) {
+            ListBoxItem item = DependencyListBoxItem(obj);
+            if (item == null || !item.HasContent || item.Content == null) {
                 return null;
             }
-            return ListBoxItem.Content as Link ;
+            return item.Content as Link ;
         }
 
         private ListBoxItem DependencyListBoxItem(DependencyObject dep) {
