@@ -375,9 +375,9 @@ namespace elraRo.Client.SeekIntegration.Controls
             return new Uri(url.Replace(SeekConfiguration.Instance.SearchApiUrl, SeekConfiguration.Instance.SearchWebUrl));
         }
 
-        private void MainDataGrid_Sorting(object sender, DataGridSortingEventArgs ex)
+        private void MainDataGrid_Sorting(object sender, DataGridSortingEventArgs e)
         {
-            DataGridColumn column = ex.Column;
+            DataGridColumn column = e.Column;
 
             // Toggle sort direction between ascending and descending with each click on column
             ListSortDirection newDir = column.SortDirection == null || column.SortDirection != ListSortDirection.Ascending ?
@@ -390,7 +390,7 @@ namespace elraRo.Client.SeekIntegration.Controls
             //Track the last selected sorted column
             sortColumn = column;
             currentSortDirection = newDir;
-            ex.Handled = true;
+            e.Handled = true;
         }
 
 
