@@ -245,27 +245,27 @@ namespace elraRo.Client.SeekIntegration.Controls
               if (m_Seek.DownloadPathStatus == Seek.DownloadPathStatusEnum.WatchedYes 
                 && m_Seek.VDriveStatus == Seek.VDriveStatusEnum.Personnal)
               {
-                ResolveAndComparePathsRequest request2 = new ResolveAndComparePathsRequest(previousLocation, newPath);
-                VDriveRequestManager.Instance.Execute(request2);
+                ResolveAndComparePathsRequest previousToNewRequest = new ResolveAndComparePathsRequest(previousLocation, newPath);
+                VDriveRequestManager.Instance.Execute(previousToNewRequest);
                              
                 // see if they are on the same vdrive
-                if (request2.Result != ResolveAndComparePathsRequest.ResultEnum.SamePathSizeDifferent)
+                if (previousToNewRequest.Result != ResolveAndComparePathsRequest.ResultEnum.SamePathSizeDifferent)
                 {
                   bool bPromptUnManage = false;
                   
                   //see if the new path is on the same vdrive
-                  ResolveAndComparePathsRequest request3 = new ResolveAndComparePathsRequest(m_Seek.DownloadPathManagedLocation.ResolvedPathExcludingMapping, newPath);
-                  VDriveRequestManager.Instance.Execute(request3);
-                  if (request3.Result == ResolveAndComparePathsRequest.ResultEnum.SamePathFirstBigger || request3.Result == ResolveAndComparePathsRequest.ResultEnum.SamePathSecondBigger)
+                  ResolveAndComparePathsRequest managedToNewRequest = new ResolveAndComparePathsRequest(m_Seek.DownloadPathManagedLocation.ResolvedPathExcludingMapping, newPath);
+                  VDriveRequestManager.Instance.Execute(managedToNewRequest);
+                  if (managedToNewRequest.Result == ResolveAndComparePathsRequest.ResultEnum.SamePathFirstBigger || managedToNewRequest.Result == ResolveAndComparePathsRequest.ResultEnum.SamePathSecondBigger)
                   {
                     bPromptUnManage = true;
                   }
                   else
                   {
-                    ResolveAndComparePathsRequest request4 = new ResolveAndComparePathsRequest(m_Seek.DownloadPathManagedLocation.ResolvedPathExcludingMapping, previousLocation);
-                    VDriveRequestManager.Instance.Execute(request4);
+                    ResolveAndComparePathsRequest managedToPreviousRequest = new ResolveAndComparePathsRequest(m_Seek.DownloadPathManagedLocation.ResolvedPathExcludingMapping, previousLocation);
+                    VDriveRequestManager.Instance.Execute(managedToPreviousRequest);
 
-                    if (request4.Result == ResolveAndComparePathsRequest.ResultEnum.SamePathSizeDifferent)
+                    if (managedToPreviousRequest.Result == ResolveAndComparePathsRequest.ResultEnum.SamePathSizeDifferent)
                     {
                       bPromptUnManage = true;
                     }
