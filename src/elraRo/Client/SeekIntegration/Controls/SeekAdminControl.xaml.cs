@@ -219,7 +219,7 @@ namespace elraRo.Client.SeekIntegration.Controls
         string previousLocation = (m_Seek.DownloadPath == null) ? string.Empty : m_Seek.DownloadPath.FullName;
         Button cButton = sender as Button;
         System.Windows.Forms.FolderBrowserDialog ofd = new System.Windows.Forms.FolderBrowserDialog();
-        System.Windows.Interop.HwndSource source = System.Windows.PresentationSource.FromVisual((Visual)cButton) as System.Windows.Interop.HwndSource;
+        System.Windows.Interop.HwndSource source = System.Windows.PresentationSource.FromVisual(cButton) as System.Windows.Interop.HwndSource;
         System.Windows.Forms.IWin32Window iHandle = new OldWindow(source.Handle);
 
         ofd.Description = SeekResources.SelectDownloadLocation;
@@ -326,7 +326,7 @@ namespace elraRo.Client.SeekIntegration.Controls
     private void DownloadLocTextBox_MouseEnter(object sender, RoutedEventArgs e)
     {
       TextBox textBox = sender as TextBox;
-      System.Windows.Interop.HwndSource source = System.Windows.PresentationSource.FromVisual((Visual)textBox) as System.Windows.Interop.HwndSource;
+      System.Windows.Interop.HwndSource source = System.Windows.PresentationSource.FromVisual(textBox) as System.Windows.Interop.HwndSource;
       System.Windows.Forms.IWin32Window iHandle = new OldWindow(source.Handle);
       HideCaret(iHandle.Handle);
     }
