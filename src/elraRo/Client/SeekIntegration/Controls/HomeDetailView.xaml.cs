@@ -297,14 +297,7 @@ namespace elraRo.Client.SeekIntegration.Controls
                 dep = System.Windows.Media.VisualTreeHelper.GetParent(dep);
             }
 
-            if (dep != null)
-            {
-                return (dep as DataGridRow);
-            }
-            else
-            {
-                return null;
-            }
+            return dep as DataGridRow;
         }
 
         /// <summary>
@@ -395,14 +388,7 @@ namespace elraRo.Client.SeekIntegration.Controls
                 dep = VisualTreeHelper.GetParent(dep);
             }
 
-            if (dep != null)
-            {
-                return (dep as DataGridCell);
-            }
-            else
-            {
-                return null;
-            }
+            return dep as DataGridCell;
         }
 
         /// <summary>

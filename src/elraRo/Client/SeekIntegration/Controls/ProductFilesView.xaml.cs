@@ -95,10 +95,7 @@ namespace elraRo.Client.SeekIntegration.Controls {
             while ((dep != null) && !(dep is ListBoxItem)) {
                 dep = VisualTreeHelper.GetParent(dep);
             }
-            if (dep != null) {
-                return dep as ListBoxItem;
-            }
-            return null;
+            return dep as ListBoxItem;
         }
     }
 }

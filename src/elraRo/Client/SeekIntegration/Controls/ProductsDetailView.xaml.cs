@@ -165,11 +165,7 @@ namespace elraRo.Client.SeekIntegration.Controls
             {
                 dep = VisualTreeHelper.GetParent(dep);
             }
-            if (dep != null)
-            {
-                return dep as DataGridRow;
-            }
-            return null;
+            return dep as DataGridRow;
         }
 
         private Entry GetSelectedEntry(DependencyObject dep)
@@ -317,11 +313,7 @@ namespace elraRo.Client.SeekIntegration.Controls
             {
                 dep = VisualTreeHelper.GetParent(dep);
             }
-            if (dep != null)
-            {
-                return dep as DataGridCell;
-            }
-            return null;
+            return dep as DataGridCell;
         }
 
         void SeekProductContextMenu_Click(object sender, RoutedEventArgs e)

@@ -272,7 +272,7 @@ namespace elraRo.Client.SeekIntegration.Controls
                 dep = VisualTreeHelper.GetParent(dep);
             }
 
-            return dep != null ? dep as ListBoxItem : null;
+            return dep as ListBoxItem;
         }
 
         #endregion
