@@ -377,8 +377,7 @@ namespace elraRo.Client.SeekIntegration.Controls
             if (cp == null)
                 return null;
 
-            Entry entry = cp.Content as Entry;
-            return entry;
+            return cp.Content as Entry;
         }
 
         DataGridCell DependencyDataGridCell(DependencyObject dep)
