@@ -65,7 +65,7 @@ namespace elraRo.Client.SeekIntegration.Controls {
             try {
                 SeekFileViewModel seekFileViewModel = DataContext as SeekFileViewModel;
                 seekFileViewModel.SelectedLink = this.GetSelectedLink(e.OriginalSource as DependencyObject);
-                if (seekFileViewModel.SelectedLink == null || !(DataContext as SeekFileViewModel).CalcCommandAvailability()) {
+                if (seekFileViewModel.SelectedLink == null || !seekFileViewModel.CalcCommandAvailability()) {
                     e.Handled = true;
                 }
             } catch (Exception ex) {
