@@ -16,10 +16,10 @@ namespace Connect.Client.SeekIntegration.Controls
             try
             {
                 bool isManufacturerApproved = bool.Parse(values[0].ToString());
-                double certificationThreshold = (double)values[1];
+                double viewIconSize = (double)values[1];
 
 
-                if (isManufacturerApproved && certificationThreshold >= 75)
+                if (isManufacturerApproved && viewIconSize >= 75)
                 {
                     visibility = Visibility.Visible;
                 }
