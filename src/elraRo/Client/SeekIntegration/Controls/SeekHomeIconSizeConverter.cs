@@ -25,25 +25,25 @@ namespace elraRo.Client.SeekIntegration.Controls
         /// <returns>The pack path of the folder image.</returns>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            string iconPath = "100";
+            string iconSize = "100";
 
             // The value must be a boxed double, since an int or a string makes the cast throw.
             // Equals is exact, so 32.0 gives "32" but 32.5 falls through to "100".
             if (((double)value).Equals(16d))
-                iconPath = "16";
+                iconSize = "16";
             else if (((double)value).Equals(32d))
-                iconPath = "32";
+                iconSize = "32";
             else if (((double)value).Equals(50d))
-                iconPath = "50";
+                iconSize = "50";
             else if (((double)value).Equals(75d))
-                iconPath = "75";
+                iconSize = "75";
             else
-                iconPath = "100";
+                iconSize = "100";
 
             // Constructing the Uri throws if the text is not a valid URI, and OriginalString then
             // returns it unchanged. For example, size 50 gives
             // ".../Resources/Images/Folder_50.png".
-            return new Uri(@"pack://application:,,,/Connect.Client.HomeView;component/Resources/Images/Folder_" + iconPath + @".png").OriginalString;
+            return new Uri(@"pack://application:,,,/Connect.Client.HomeView;component/Resources/Images/Folder_" + iconSize + @".png").OriginalString;
         }
 
         /// <summary>

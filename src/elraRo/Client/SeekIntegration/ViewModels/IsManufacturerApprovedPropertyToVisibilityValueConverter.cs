@@ -10,10 +10,10 @@ namespace elraRo.Client.SeekIntegration.ViewModels {
     /// </summary>
     public class IsManufacturerApprovedPropertyToVisibilityValueConverter : IMultiValueConverter {
         /// <summary>
-        /// If the approval value is true and the match score is at least 75, returns
+        /// If the approval value is true and the view icon size is at least 75, returns
         /// Visibility.Visible; otherwise, returns Visibility.Collapsed.
         /// </summary>
-        /// <param name="values">The approval value and the match score</param>
+        /// <param name="values">The approval value and the view icon size</param>
         /// <param name="targetType">Not used</param>
         /// <param name="parameter">Not used</param>
         /// <param name="culture">Not used</param>
@@ -22,8 +22,8 @@ namespace elraRo.Client.SeekIntegration.ViewModels {
             Visibility visibility = Visibility.Collapsed;
             try {
                 bool isApproved = bool.Parse(values[0].ToString());
-                double matchScore = (double)values[1];
-                if (isApproved && (matchScore>=75)) {
+                double viewIconSize = (double)values[1];
+                if (isApproved && (viewIconSize>=75)) {
                     visibility = Visibility.Visible;
                 } else {
                     visibility = Visibility.Collapsed;

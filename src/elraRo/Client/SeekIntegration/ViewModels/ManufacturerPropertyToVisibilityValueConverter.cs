@@ -7,9 +7,9 @@ namespace elraRo.Client.SeekIntegration.ViewModels {
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture) {
             Visibility visibility = Visibility.Collapsed;
             try {
-                string brand = (string)values[0];
-                double matchScore = (double)values[1];
-                if (!string.IsNullOrEmpty(brand) && matchScore >= 75) {
+                string manufacturer = (string)values[0];
+                double viewIconSize = (double)values[1];
+                if (!string.IsNullOrEmpty(manufacturer) && viewIconSize >= 75) {
                     visibility = Visibility.Visible;
                 } else {
                     visibility = Visibility.Collapsed;
