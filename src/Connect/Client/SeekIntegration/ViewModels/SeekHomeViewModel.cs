@@ -831,7 +831,7 @@ namespace Connect.Client.SeekIntegration.ViewModels
                                 Link = cachedQuicklink.Link,
                                 Group = new GroupInfo(GroupInfo.QuickLinks, Resources.Resources.QuicklinksDisplayName)
                             };
-                            entry.Group.IsExpended = cachedQuicklink.GroupIsExpanded;
+                            entry.Group.IsExpanded = cachedQuicklink.GroupIsExpanded;
                             quicklinks.Add(entry);
                         }
                     }
@@ -851,7 +851,7 @@ namespace Connect.Client.SeekIntegration.ViewModels
             List<SerializableQuicklink> serializableQuicklinks = new List<SerializableQuicklink>();
             foreach (Entry quicklink in quicklinks)
             {
-                serializableQuicklinks.Add(new SerializableQuicklink(quicklink.Title, quicklink.Link, quicklink.Group.IsExpended));
+                serializableQuicklinks.Add(new SerializableQuicklink(quicklink.Title, quicklink.Link, quicklink.Group.IsExpanded));
             }
 
             using (StringWriter writer = new StringWriter())

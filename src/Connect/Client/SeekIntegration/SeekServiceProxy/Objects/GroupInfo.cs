@@ -1,6 +1,6 @@
 /*
  * Names a display group of entries and gives it a label. QuickLinks and ProductLibraries are the
- * predefined group names. New groups start expanded because the constructor sets IsExpended to
+ * predefined group names. New groups start expanded because the constructor sets IsExpanded to
  * true.
  */
 using Connect.Client.SeekIntegration.Resources;
@@ -16,13 +16,13 @@ namespace Connect.Client.SeekIntegration.SeekServiceProxy.Objects
         {
             Name = name;
             DisplayName = displayName;
-            IsExpended = true;
+            IsExpanded = true;
         }
 
         public string Name { get; set; }
 
         public string DisplayName { get; set; }
 
-        public bool IsExpended { get; set; }
+        public bool IsExpanded { get; set; }
     }
 }
